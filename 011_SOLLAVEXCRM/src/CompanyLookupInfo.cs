@@ -12,42 +12,6 @@ using Act.Framework.EntityHelpers;
 
 namespace SOLLAVEX.CRM
 {
-    public enum ContactTypes
-    {
-        Contact,
-        Company
-    }
-    /// <summary>
-    /// Pairs a Contact with whether it came from a person or a company record.
-    /// </summary>
-    public class ExtendedContact
-    {
-        private Contact contact;
-        private ContactTypes contactType;
-
-        public ExtendedContact(Contact contact, ContactTypes contactType)
-        {
-            this.contact = contact;
-            this.contactType = contactType;
-        }
-
-        public Contact Contact
-        {
-            get
-            {
-                return this.contact;
-            }
-        }
-
-        public ContactTypes ContactType
-        {
-            get
-            {
-                return this.contactType;
-            }
-        }
-    }
-
     public class CompanyLookupInfo : AbsLookupInfo
     {
         private string contactNumber;

@@ -4,13 +4,6 @@ using SOLLAVEX.CRM.metadata;
 
 namespace SOLLAVEX.CRM
 {
-    public enum ContactTypes
-    {
-        Contact,
-        Lead,
-        Account
-    }
-
     /// <summary>
     /// Holds a Metadata API formula field that renders a local click-to-dial link for one phone
     /// field of one object type.
