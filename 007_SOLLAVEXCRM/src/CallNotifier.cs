@@ -3,8 +3,6 @@ using System;
 using REMOTING = System.Runtime.Remoting;
 using SERIALIZATION = System.Runtime.Serialization.Formatters;
 
-using SOLLAVEX.CRM.Interface;
-
 using MyPhonePlugins;
 
 using Process = System.Diagnostics.Process;

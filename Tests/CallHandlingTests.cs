@@ -1,0 +1,213 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.Drawing;
+using System.IO;
+using System.Threading;
+using Xunit;
+
+namespace SOLLAVEX.CRM.Tests
+{
+    /// <summary>
+    /// The phone stand-in with 007 loaded, in a process of its own as the phone client runs it,
+    /// driven by its typed commands. Both processes keep their settings and logs in one test
+    /// folder.
+    /// </summary>
+    public class PhoneFixture : IDisposable
+    {
+        public readonly string Folder = Path.Combine(Path.GetTempPath(), "brivolia-tests", "BRIVOLIA CRM Integration");
+        private readonly Process phone = new Process();
+        private readonly List<string> output = new List<string>();
+
+        public PhoneFixture()
+        {
+            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.GetDirectoryName(Folder));
+            if (Directory.Exists(Folder))
+                Directory.Delete(Folder, true);
+            string binFolder = Path.GetDirectoryName(new Uri(typeof(PhoneFixture).Assembly.CodeBase).LocalPath);
+            phone.StartInfo = new ProcessStartInfo("mono", string.Format("\"{0}\" \"{1}\"", Path.Combine(binFolder, "MyPhone.exe"), Path.Combine(binFolder, "007_SOLLAVEXCRM.dll")));
+            phone.StartInfo.UseShellExecute = false;
+            phone.StartInfo.RedirectStandardInput = true;
+            phone.StartInfo.RedirectStandardOutput = true;
+            phone.OutputDataReceived += delegate(object sender, DataReceivedEventArgs e) { lock (output) output.Add(e.Data); };
+            phone.Start();
+            phone.BeginOutputReadLine();
+            CallHandlingTests.WaitFor(() => { lock (output) return output.Count > 0; });
+            Type("login 201");
+        }
+
+        public void Type(string command)
+        {
+            phone.StandardInput.WriteLine(command);
+        }
+
+        public void Dispose()
+        {
+            Type("quit");
+            if (!phone.WaitForExit(10000))
+                phone.Kill();
+        }
+    }
+
+    [CollectionDefinition("Phone")]
+    public class PhoneCollection : ICollectionFixture<PhoneFixture>
+    {
+    }
+
+    [Collection("Phone")]
+    public class CallHandlingTests
+    {
+        private readonly PhoneFixture fixture;
+        private readonly RecordingPlugin plugin = new RecordingPlugin();
+        private readonly CallManager callManager = new CallManager();
+        private Call lastCall;
+
+        public CallHandlingTests(PhoneFixture fixture)
+        {
+            this.fixture = fixture;
+            callManager.ActivePlugin = plugin;
+            plugin.OnOutboundCallRequest += new OutboundCallRequestHandler(callManager.OnOutboundCallRequest);
+            callManager.OnCallChanged += delegate(Call call) { lastCall = call; };
+        }
+
+        [Fact]
+        public void RungCallIsLookedUpAndStoredAsAnsweredWhenItEnds()
+        {
+            plugin.HasToStoreCallInformation = true;
+            callManager.Start();
+            try
+            {
+                fixture.Type("ring 0612345678");
+                WaitFor(() => lastCall != null);
+                Assert.Equal("0612345678", lastCall.Number);
+                Assert.Equal(CallTypes.Inbound, lastCall.CallType);
+                Assert.Equal("Ada", lastCall.Contact.FirstName);
+
+                fixture.Type("answer");
+                WaitFor(() => lastCall.Answered);
+                fixture.Type("hangup");
+                WaitFor(() => plugin.Stored != null);
+                Assert.Equal("7", plugin.Stored.Contact.Id);
+                Assert.Equal(CallTypes.Inbound, plugin.Stored.CallType);
+                Assert.Equal(CallStates.NormalCall, plugin.Stored.CallState);
+                Assert.True(plugin.Stored.End >= plugin.Stored.Start);
+            }
+            finally
+            {
+                callManager.Stop();
+            }
+        }
+
+        [Fact]
+        public void UnansweredCallIsStoredWithItsNumberOnlyWhenTheCheckBoxIsOn()
+        {
+            callManager.Start();
+            try
+            {
+                plugin.HasToStoreCallInformation = false;
+                fixture.Type("dial 0999");
+                WaitFor(() => lastCall != null);
+                fixture.Type("hangup");
+                WaitFor(() => lastCall.Ended);
+                Assert.Null(plugin.Stored);
+
+                plugin.HasToStoreCallInformation = true;
+                fixture.Type("dial 0888");
+                WaitFor(() => lastCall.Number == "0888");
+                Assert.Null(lastCall.Contact);
+                fixture.Type("hangup");
+                WaitFor(() => plugin.Stored != null);
+                Assert.Equal("0888", plugin.Stored.Contact.Phone.Number);
+                Assert.Equal(CallTypes.Outbound, plugin.Stored.CallType);
+                Assert.Equal(CallStates.NotAnswered, plugin.Stored.CallState);
+            }
+            finally
+            {
+                callManager.Stop();
+            }
+        }
+
+        [Fact]
+        public void OutboundCallRequestIsDialedByThePhone()
+        {
+            callManager.Start();
+            try
+            {
+                plugin.RequestOutboundCall(new Contact("0555"));
+                WaitFor(() => lastCall != null);
+                Assert.Equal("0555", lastCall.Number);
+                Assert.Equal(CallTypes.Outbound, lastCall.CallType);
+                fixture.Type("hangup");
+                WaitFor(() => lastCall.Ended);
+            }
+            finally
+            {
+                callManager.Stop();
+            }
+        }
+
+        [Fact]
+        public void ClosingTheMainProgramWritesIsInitializedFalse()
+        {
+            ConfigurationManager configurationManager = new ConfigurationManager("BRIVOLIA CRM Integration.ini");
+            MainForm mainForm = new MainForm(new IPlugin[0]);
+            mainForm.Show();
+            Assert.Equal("True", configurationManager.GetValue("BRIVOLIA CRM Integration", "IsInitialized", "False"));
+            mainForm.Close();
+            Assert.Equal("False", configurationManager.GetValue("BRIVOLIA CRM Integration", "IsInitialized", "True"));
+        }
+
+        [Fact]
+        public void NotificationWhileTheMainProgramIsNotRunningIsLogged()
+        {
+            string log = Path.Combine(fixture.Folder, "CallNotifier.log");
+            fixture.Type("ring 0777");
+            fixture.Type("hangup");
+            WaitFor(() => File.Exists(log) && File.ReadAllText(log).Contains("'BRIVOLIA CRM Integration.exe' is not running"));
+        }
+
+        internal static void WaitFor(Func<bool> condition)
+        {
+            for (int i = 0; i < 200 && !condition(); i++)
+                Thread.Sleep(50);
+            Assert.True(condition());
+        }
+
+        /// <summary>
+        /// A CRM plug-in that knows one contact and keeps the last call it was asked to store.
+        /// </summary>
+        private class RecordingPlugin : IPlugin
+        {
+            public event OutboundCallRequestHandler OnOutboundCallRequest;
+            public volatile CallInformation Stored;
+
+            public bool HasToStoreCallInformation { get; set; }
+
+            public void RequestOutboundCall(Contact contact)
+            {
+                OnOutboundCallRequest(this, contact);
+            }
+
+            public Contact GetContactInformation(string contactNumber)
+            {
+                return contactNumber == "0612345678" ? new Contact("7", "Ada", "Lovelace", "", "", "", "", new Phone(contactNumber, PhoneTypes.Mobile), "") : null;
+            }
+
+            public void StoreCallInformation(CallInformation callInformation)
+            {
+                Stored = callInformation;
+            }
+
+            public void Start() { }
+            public void Stop() { }
+            public void ReloadConfiguration() { }
+            public string GetName() { return "Recording"; }
+            public Icon GetIcon() { return null; }
+            public PluginConfigurationControl GetConfigurationControl() { return null; }
+            public void ShowContactRecord(Contact contact) { }
+            public void CreateContactRecord(Contact contact) { }
+            public void VerifyPluginState() { }
+            public string GetAdditionalWorkingStatusInformation() { return string.Empty; }
+        }
+    }
+}
