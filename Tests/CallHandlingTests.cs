@@ -16,8 +16,8 @@ namespace SOLLAVEX.CRM.Tests
     public class PhoneFixture : IDisposable
     {
         public readonly string Folder = Path.Combine(Path.GetTempPath(), "brivolia-tests", "BRIVOLIA CRM Integration");
-        private readonly Process phone = new Process();
         private readonly List<string> output = new List<string>();
+        private readonly Process phone;
 
         public PhoneFixture()
         {
@@ -25,13 +25,7 @@ namespace SOLLAVEX.CRM.Tests
             if (Directory.Exists(Folder))
                 Directory.Delete(Folder, true);
             string binFolder = Path.GetDirectoryName(new Uri(typeof(PhoneFixture).Assembly.CodeBase).LocalPath);
-            phone.StartInfo = new ProcessStartInfo("mono", string.Format("\"{0}\" \"{1}\"", Path.Combine(binFolder, "MyPhone.exe"), Path.Combine(binFolder, "007_SOLLAVEXCRM.dll")));
-            phone.StartInfo.UseShellExecute = false;
-            phone.StartInfo.RedirectStandardInput = true;
-            phone.StartInfo.RedirectStandardOutput = true;
-            phone.OutputDataReceived += delegate(object sender, DataReceivedEventArgs e) { lock (output) output.Add(e.Data); };
-            phone.Start();
-            phone.BeginOutputReadLine();
+            phone = StartStandIn(string.Format("\"{0}\" \"{1}\"", Path.Combine(binFolder, "MyPhone.exe"), Path.Combine(binFolder, "007_SOLLAVEXCRM.dll")), output);
             CallHandlingTests.WaitFor(() => { lock (output) return output.Count > 0; });
             Type("login 201");
         }
@@ -39,6 +33,23 @@ namespace SOLLAVEX.CRM.Tests
         public void Type(string command)
         {
             phone.StandardInput.WriteLine(command);
+        }
+
+        /// <summary>
+        /// A stand-in program under Mono, its typed commands on its standard input and each line it
+        /// prints added to output.
+        /// </summary>
+        internal static Process StartStandIn(string arguments, List<string> output)
+        {
+            Process process = new Process();
+            process.StartInfo = new ProcessStartInfo("mono", arguments);
+            process.StartInfo.UseShellExecute = false;
+            process.StartInfo.RedirectStandardInput = true;
+            process.StartInfo.RedirectStandardOutput = true;
+            process.OutputDataReceived += delegate(object sender, DataReceivedEventArgs e) { lock (output) output.Add(e.Data); };
+            process.Start();
+            process.BeginOutputReadLine();
+            return process;
         }
 
         public void Dispose()

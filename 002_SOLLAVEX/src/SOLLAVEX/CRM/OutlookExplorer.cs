@@ -45,6 +45,15 @@ namespace SOLLAVEX.CRM
         ArrayList activeRightClickMenuItemList;
 
         /// <summary>
+        /// Follows the window's selection, so that the ribbon is invalidated when it changes.
+        /// </summary>
+        internal OutlookExplorer(Explorer explorer)
+        {
+            this.explorer = explorer;
+            explorer.SelectionChange += explorer_SelectionChange;
+        }
+
+        /// <summary>
         /// ReleaseComObject is repeated until the count reaches zero, because the same wrapper may
         /// have been handed out more than once; release errors are swallowed so one bad entry does
         /// not stop the rest.

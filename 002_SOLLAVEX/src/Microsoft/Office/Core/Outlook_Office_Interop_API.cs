@@ -143,7 +143,6 @@ namespace Microsoft.Office.Core {
 	/// CancelDefault is passed by reference in both directions, so a handler that sets it to true
 	/// reports that back to Office.
 	/// </summary>
-	[TypeLibType(((short)(512)))]
 	[Guid("5723E540-33CF-11D2-85DA-00A0248F54AB")]
 	[ComVisible(false)]
 	public delegate void _CommandBarButtonEvents_ClickEventHandler([In, MarshalAs(UnmanagedType.Interface)] CommandBarButton Ctrl, [In, Out] ref bool CancelDefault);
@@ -379,6 +378,80 @@ namespace Microsoft.Office.Core {
 		
 		[DispId(2)]
 		void InvalidateControl([In, MarshalAs(UnmanagedType.BStr)] string ControlID);
+	}
+	
+	#endregion
+}
+
+namespace Microsoft.Office.Core {
+	
+	#region Office base and command bar button interfaces
+	
+	[ComImport()]
+	[Guid("000C0300-0000-0000-C000-000000000046")]
+	public interface _IMsoDispObj {
+	}
+	
+	[ComImport()]
+	[Guid("000C0301-0000-0000-C000-000000000046")]
+	public interface _IMsoOleAccDispObj {
+	}
+	
+	[ComImport()]
+	[Guid("618736E0-3C3D-11CF-810C-00AA00389B71")]
+	public interface IAccessible {
+	}
+	
+	// The command bars of a window: _CommandBars under its coclass name
+	[ComImport()]
+	[Guid("000C0302-0000-0000-C000-000000000046")]
+	public interface CommandBars : _CommandBars {
+	}
+	
+	// Dual interface CommandBarButton, with the Click event of _CommandBarButtonEvents
+	[ComImport()]
+	[Guid("000C030E-0000-0000-C000-000000000046")]
+	[TypeLibType(((short)(4288)))]
+	public interface CommandBarButton : CommandBarControl, _CommandBarButtonEvents_Event {
+		
+		[DispId(1610874883)]
+		string Caption {
+			get;
+			[param: In()]
+			set;
+		}
+		
+		[DispId(1610874890)]
+		bool Enabled {
+			get;
+			[param: In()]
+			set;
+		}
+		
+		[DispId(1610874915)]
+		string Tag {
+			get;
+			[param: In()]
+			set;
+		}
+		
+		[DispId(1610940430)]
+		stdole.IPictureDisp Picture {
+			get;
+			[param: In()]
+			set;
+		}
+		
+		[DispId(1610940432)]
+		stdole.IPictureDisp Mask {
+			get;
+			[param: In()]
+			set;
+		}
+	}
+	
+	public interface _CommandBarButtonEvents_Event {
+		event _CommandBarButtonEvents_ClickEventHandler Click;
 	}
 	
 	#endregion
