@@ -459,17 +459,8 @@ namespace Microsoft.Office.Interop.Outlook
 
         public string Subject { get { return get(); } set { set(value); } }
 
-        public DateTime Start
-        {
-            get { return XmlConvert.ToDateTime(get(), XmlDateTimeSerializationMode.Local); }
-            set { set(XmlConvert.ToString(value, XmlDateTimeSerializationMode.Local)); }
-        }
-
-        public DateTime End
-        {
-            get { return XmlConvert.ToDateTime(get(), XmlDateTimeSerializationMode.Local); }
-            set { set(XmlConvert.ToString(value, XmlDateTimeSerializationMode.Local)); }
-        }
+        public DateTime Start { set { set(XmlConvert.ToString(value, XmlDateTimeSerializationMode.Local)); } }
+        public DateTime End { set { set(XmlConvert.ToString(value, XmlDateTimeSerializationMode.Local)); } }
 
         public Links Links
         {
@@ -497,7 +488,7 @@ namespace Microsoft.Office.Interop.Outlook
         }
     }
 
-    public class Selection : IEnumerable
+    public class Selection
     {
         private readonly List<object> items;
 
@@ -517,11 +508,6 @@ namespace Microsoft.Office.Interop.Outlook
         public object this[object index]
         {
             get { return items[Convert.ToInt32(index) - 1]; }
-        }
-
-        public IEnumerator GetEnumerator()
-        {
-            return items.GetEnumerator();
         }
     }
 
