@@ -134,6 +134,7 @@ namespace SOLLAVEX.CRM.Tests
                 CallHandlingTests.WaitFor(() => find("//JournalItem[Link/@EntryID='C-ADA' and @Subject='Inbound call from Ada Lovelace (Analytical Engines), +33 6 12 34 56 78']") != null);
 
                 phone.Type("dial 0612000011");
+                CallHandlingTests.WaitFor(() => lastCall.Number == "0612000011");
                 phone.Type("hangup");
                 CallHandlingTests.WaitFor(() => find("//JournalItem[not(Link) and @Subject='Not answered outbound call to 0612000011']") != null);
             }
