@@ -57,7 +57,7 @@ namespace SOLLAVEX.CRM.Tests
             Directory.CreateDirectory(Path.GetDirectoryName(dataFile));
             File.Copy(Path.Combine(BinFolder, "Outlook.xml"), dataFile, true);
             outlook = PhoneFixture.StartStandIn(string.Format("\"{0}\" \"{1}\" \"{2}\"", Path.Combine(BinFolder, "Outlook.exe"), Path.Combine(BinFolder, "002_SOLLAVEX.dll"), dataFile), output);
-            WaitForOutput("Loaded ");
+            WaitForOutput(output, "Loaded ");
             plugin.Start();
             callManager.ActivePlugin = plugin;
             callManager.OnCallChanged += delegate(Call call) { lastCall = call; };
@@ -96,7 +96,7 @@ namespace SOLLAVEX.CRM.Tests
         public void ShowRecordDisplaysTheContactInOutlook()
         {
             plugin.ShowContactRecord(plugin.GetContactInformation("02015550199"));
-            WaitForOutput("Display C-ALAN: Alan Turing");
+            WaitForOutput(output, "Display C-ALAN: Alan Turing");
         }
 
         [Fact]
@@ -111,7 +111,7 @@ namespace SOLLAVEX.CRM.Tests
             });
             Thread create = new Thread(() => plugin.CreateContactRecord(new Contact("", "", "Lamarr", "", "", "", "", new Phone("0612000022", PhoneTypes.Other), "")));
             create.Start();
-            CallHandlingTests.WaitFor(() => { Type("forms"); return WaitForOutput("Done forms").Contains("Contact '0612000022' was not found"); });
+            CallHandlingTests.WaitFor(() => { Type("forms"); return WaitForOutput(output, "Done forms").Contains("Contact '0612000022' was not found"); });
             Type(@"choose \\Personal Folders\Suppliers");
             Type("press OK");
             Assert.True(create.Join(10000));
@@ -148,12 +148,15 @@ namespace SOLLAVEX.CRM.Tests
         public void RibbonCallButtonIsDialedByThePhone()
         {
             plugin.OnOutboundCallRequest += callManager.OnOutboundCallRequest;
+            // As when the main window switches back to this plug-in.
+            plugin.Stop();
+            plugin.Start();
             callManager.Start();
             try
             {
                 Type("select C-ALAN");
                 Type("ribbon");
-                Assert.Contains("TabCallMobileVia3CXButton \"Call Mobile\" visible=False", WaitForOutput("CallTelexVia3CXButton"));
+                Assert.Contains("TabCallMobileVia3CXButton \"Call Mobile\" visible=False", WaitForOutput(output, "CallTelexVia3CXButton"));
                 Type("select C-ADA");
                 Type("click TabCallMobileVia3CXButton");
                 CallHandlingTests.WaitFor(() => lastCall != null);
@@ -279,7 +282,7 @@ namespace SOLLAVEX.CRM.Tests
         /// <summary>
         /// The output since the last wait, up to the first line that holds the text.
         /// </summary>
-        private string WaitForOutput(string text)
+        internal static string WaitForOutput(List<string> output, string text)
         {
             string[] lines = null;
             CallHandlingTests.WaitFor(() =>

@@ -37,7 +37,10 @@ namespace SOLLAVEX.CRM {
                         properties.Add("rejectRemoteRequests", true);
                         this.channel = new TcpChannel(properties, null, providerSink);
                         ChannelServices.RegisterChannel(this.channel, false);
-                        RemotingConfiguration.RegisterWellKnownServiceType(typeof(OutboundCallRequestServiceProvider), "OutboundCallRequestServiceProvider", WellKnownObjectMode.SingleCall);
+                        // A Start after Stop (the main window switching back to this plug-in) finds the
+                        // service registered, and Mono refuses the same URI twice.
+                        if (!Array.Exists(RemotingConfiguration.GetRegisteredWellKnownServiceTypes(), entry => entry.ObjectUri == "OutboundCallRequestServiceProvider"))
+                            RemotingConfiguration.RegisterWellKnownServiceType(typeof(OutboundCallRequestServiceProvider), "OutboundCallRequestServiceProvider", WellKnownObjectMode.SingleCall);
                         string channelUri = (((this.channel.ChannelData) as ChannelDataStore).ChannelUris[0]);
                         configurationManager.SetValue("Microsoft Outlook Plugin", "ChannelUri", "tcp://localhost:" + channelUri.Substring(channelUri.LastIndexOf(':') + 1));
                         configurationManager.SetValue("Microsoft Outlook Plugin", "IsRunning", "True");

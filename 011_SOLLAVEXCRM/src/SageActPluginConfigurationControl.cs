@@ -264,7 +264,7 @@ namespace SOLLAVEX.CRM
                 }
                 txtMaxCompareLength.Text = maxCompareLength.ToString();
                 int lookupContactsOrder = Convert.ToInt32(configurationManager.GetValue("SageAct Plug-in", "LookupContactsOrder", "0"));
-                int lookupCompaniesOrder = Convert.ToInt32(configurationManager.GetValue("SageAct Plug-in", "LookupCompaniesOrder", "1"));
+                int lookupCompaniesOrder = Convert.ToInt32(configurationManager.GetValue("SageAct Plug-in", "LookupCompaniesOrder", "-1"));
                 // The positions are checked in order 0 and then 1. Each table is checked at its
                 // own position, and checking it raises CheckedChanged, which appends it to the
                 // list. So the list follows the saved order. For example, contacts=1 and
