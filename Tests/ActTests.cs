@@ -181,11 +181,16 @@ namespace SOLLAVEX.CRM.Tests
             Assert.StartsWith(LocalizedResourceManager.GetString("SageAct Plugin", "SageActPlugin.Error.Starting").Replace("{0}", ""), exception.Message);
         }
 
+        private void configure(Action<Control> change)
+        {
+            Configure(plugin, change);
+        }
+
         /// <summary>
         /// Shows the plug-in's settings as the main window does, makes the change, and saves as the
         /// Save button does.
         /// </summary>
-        private void configure(Action<Control> change)
+        internal static void Configure(IPlugin plugin, Action<Control> change)
         {
             PluginConfigurationControl control = plugin.GetConfigurationControl();
             using (Form form = new Form())
