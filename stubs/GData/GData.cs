@@ -90,9 +90,13 @@ namespace Google.GData.Client
             return store;
         }
 
+        /// <summary>
+        /// Through a new file renamed over the old one, so that a reader never sees half of it.
+        /// </summary>
         internal static void Save(XmlDocument store)
         {
-            store.Save(file);
+            store.Save(file + ".tmp");
+            File.Replace(file + ".tmp", file, null);
         }
     }
 }
