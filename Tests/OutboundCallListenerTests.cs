@@ -8,6 +8,8 @@ using Xunit;
 
 namespace SOLLAVEX.CRM.Tests
 {
+    // The listener's ports are the ones the Salesforce tests' listener takes.
+    [Collection("Phone")]
     public class OutboundCallListenerTests
     {
         private static readonly IPEndPoint requests = new IPEndPoint(IPAddress.Loopback, 47280);
@@ -56,7 +58,7 @@ namespace SOLLAVEX.CRM.Tests
             return client;
         }
 
-        private static string browse(string request)
+        internal static string browse(string request)
         {
             using (Socket browser = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp))
             {

@@ -2,7 +2,6 @@ using System;
 using System.Threading;
 using System.Text;
 
-using SOLLAVEX.Configuration;
 
 namespace SOLLAVEX.CRM
 {

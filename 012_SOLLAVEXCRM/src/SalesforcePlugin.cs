@@ -3,7 +3,6 @@ using System.Drawing;
 using System.Threading;
 using System.Windows.Forms;
 
-using SOLLAVEX.Configuration;
 
 namespace SOLLAVEX.CRM
 {
@@ -429,14 +428,14 @@ namespace SOLLAVEX.CRM
                                                 contact = session.GetContactInformation(destination, false);
                                             }
 
-                                            Log.LogHelper.Log(System.Environment.SpecialFolder.ApplicationData, "Salesforce.log", "Requesting outbound call to destination '" + destination + "' - Contact details " + ((contact == null) ? "not " : string.Empty) + "found in Salesforce");
+                                            LogHelper.Log(System.Environment.SpecialFolder.ApplicationData, "Salesforce.log", "Requesting outbound call to destination '" + destination + "' - Contact details " + ((contact == null) ? "not " : string.Empty) + "found in Salesforce");
 
                                             // get the contact from salesforce using this destination number. Note that not found in salesforce is a valid scenario
                                             this.OnOutboundCallRequest(this, ((contact != null) ? contact : new Contact(destination)));
                                         }
                                         catch (Exception ex)
                                         {
-                                            Log.LogHelper.Log(System.Environment.SpecialFolder.ApplicationData, "Salesforce.log", "Could not find contact for destination '" + destination + "': " + ErrorHelper.GetErrorDescription(ex));
+                                            LogHelper.Log(System.Environment.SpecialFolder.ApplicationData, "Salesforce.log", "Could not find contact for destination '" + destination + "': " + ErrorHelper.GetErrorDescription(ex));
 
                                             this.OnOutboundCallRequest(this, new Contact(destination));
                                         }
@@ -469,7 +468,7 @@ namespace SOLLAVEX.CRM
             catch (Exception ex)
             {
                 String errorDescription = String.Format(LocalizedResourceManager.GetString("Salesforce Plugin", "SalesforcePlugin.Error.ProcessingOutboundCall"), ex.Message);
-                Log.LogHelper.Log(Environment.SpecialFolder.ApplicationData, "Salesforce.log", errorDescription);
+                LogHelper.Log(Environment.SpecialFolder.ApplicationData, "Salesforce.log", errorDescription);
                 MessageBox.Show(errorDescription, "BRIVOLIA Salesforce plug-in", MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
@@ -486,11 +485,11 @@ namespace SOLLAVEX.CRM
         {
             try
             {
-                Log.LogHelper.Log(Environment.SpecialFolder.ApplicationData, "Salesforce.log", "BRIVOLIA Outbound Call Listener is disconnected, trying to re-connect.");
+                LogHelper.Log(Environment.SpecialFolder.ApplicationData, "Salesforce.log", "BRIVOLIA Outbound Call Listener is disconnected, trying to re-connect.");
                 // The existing tcpClient instance is reconnected, so the handlers subscribed in
                 // Start stay attached.
                 tcpClient.Connect(new System.Net.IPEndPoint(System.Net.IPAddress.Loopback, Convert.ToInt32(serviceConfigurationManager.GetValue("BRIVOLIA Outbound Call Listener", "ClientsPort", "47281"))));
-                Log.LogHelper.Log(Environment.SpecialFolder.ApplicationData, "Salesforce.log", "BRIVOLIA Outbound Call Listener successfully re-connected.");
+                LogHelper.Log(Environment.SpecialFolder.ApplicationData, "Salesforce.log", "BRIVOLIA Outbound Call Listener successfully re-connected.");
                 // The timer is disposed only after a successful connect. A failed attempt is
                 // logged, and the timer keeps firing.
                 this.reconnectTimer.Dispose();
@@ -498,7 +497,7 @@ namespace SOLLAVEX.CRM
             }
             catch (Exception ex)
             {
-                Log.LogHelper.Log(Environment.SpecialFolder.ApplicationData, "Salesforce.log", "BRIVOLIA Outbound Call Listener could not be re-connected: " + ErrorHelper.GetErrorDescription(ex));
+                LogHelper.Log(Environment.SpecialFolder.ApplicationData, "Salesforce.log", "BRIVOLIA Outbound Call Listener could not be re-connected: " + ErrorHelper.GetErrorDescription(ex));
             }
         }
 

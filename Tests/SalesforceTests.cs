@@ -1,0 +1,261 @@
+using System;
+using System.Collections.Generic;
+using System.Configuration;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using System.Xml;
+using Xunit;
+
+namespace SOLLAVEX.CRM.Tests
+{
+    /// <summary>
+    /// Each test runs the Salesforce stand-in in a process of its own on a fresh copy of its data,
+    /// the Outbound Call Listener as its service does, and a Salesforce plug-in as the main program
+    /// holds it, logged in to the stand-in.
+    /// </summary>
+    [Collection("Phone")]
+    public class SalesforceTests : IDisposable
+    {
+        private const string Section = "Salesforce Plug-in";
+        private const string Alan = "003000000000001AAA";
+        private const string BletchleyPark = "001000000000001AAA";
+
+        private readonly PhoneFixture phone;
+        private readonly ConfigurationManager configurationManager = new ConfigurationManager("BRIVOLIA CRM Integration.ini");
+        private readonly CallManager callManager = new CallManager();
+        private readonly string folder = Path.Combine(Path.GetTempPath(), "brivolia-tests", Guid.NewGuid().ToString("N"));
+        private readonly List<string> output = new List<string>();
+        private readonly Process salesforce;
+        private readonly OutboundCallListenerManager listener = new OutboundCallListenerManager();
+        private readonly SalesforcePlugin plugin;
+        private Call lastCall;
+
+        public SalesforceTests(PhoneFixture phone)
+        {
+            this.phone = phone;
+            Directory.CreateDirectory(folder);
+            File.Copy(Path.Combine(OutlookTests.BinFolder, "Salesforce.xml"), Path.Combine(folder, "Salesforce.xml"));
+            string[] settings = { "UserName", "ada@example.com", "SecurityToken", "TOKEN42", "HasToCreateCustomFields", "True", "MaxCompareLength", "7", "LikeCriteriaLength", "4", "LookupContacts", "True", "LookupLeads", "True", "LookupAccounts", "True" };
+            for (int i = 0; i < settings.Length; i += 2)
+                configurationManager.SetValue(Section, settings[i], settings[i + 1]);
+            configurationManager.SetCryptedValue(Section, "Password", "secret");
+
+            // The plug-in is called from threads without a message loop, as the main program's call
+            // notifications are; a window's context here would hold the web services' answers.
+            WindowsFormsSynchronizationContext.AutoInstall = false;
+            System.Threading.SynchronizationContext.SetSynchronizationContext(null);
+            // The web service URLs that the main program's configuration file points at the stand-in.
+            ApplicationSettingsBase urls = (ApplicationSettingsBase)typeof(SalesforcePlugin).Assembly.GetType("SOLLAVEX.CRM.Properties.Settings").GetProperty("Default").GetValue(null, null);
+            urls["Salesforce_com_Plugin_WebReference_SforceService"] = "http://127.0.0.1:47290/services/Soap/c/15.0";
+            System.Net.ServicePointManager.DefaultConnectionLimit = 20;
+            // Web service answers are handled on pool threads that query again and wait; the tests
+            // leave the pool busier than the main program does.
+            System.Threading.ThreadPool.SetMinThreads(32, 32);
+
+            salesforce = PhoneFixture.StartStandIn(string.Format("\"{0}\" 47290 \"{1}\"", Path.Combine(OutlookTests.BinFolder, "Salesforce.exe"), Path.Combine(folder, "Salesforce.xml")), output);
+            plugin = new SalesforcePlugin();
+            try
+            {
+                OutlookTests.WaitForOutput(output, "Listening");
+                plugin.Start();
+            }
+            catch
+            {
+                Dispose();
+                throw;
+            }
+            callManager.ActivePlugin = plugin;
+            callManager.OnCallChanged += delegate(Call call) { lastCall = call; };
+            callManager.Start();
+        }
+
+        public void Dispose()
+        {
+            listener.Dispose();
+            if (callManager.ActivePlugin != null)
+                callManager.Stop();
+            plugin.Stop();
+            if (!salesforce.HasExited)
+                salesforce.StandardInput.WriteLine("quit");
+            if (!salesforce.WaitForExit(10000))
+                salesforce.Kill();
+        }
+
+        [Fact]
+        public void RungCallShowsTheContactLeadOrAccountWithThatNumber()
+        {
+            phone.Type("ring 02015550199");
+            CallHandlingTests.WaitFor(() => lastCall != null);
+            Assert.Equal(new string[] { Alan, "Alan", "Turing", "Bletchley Park", "(0201) 555-0199" }, new string[] { lastCall.Contact.Id, lastCall.Contact.FirstName, lastCall.Contact.LastName, lastCall.Contact.Company, lastCall.Contact.Phone.Number });
+            phone.Type("hangup");
+            CallHandlingTests.WaitFor(() => lastCall.Ended);
+            Assert.Equal("Hopper", plugin.GetContactInformation("+49301234567").LastName);
+            Assert.Equal(BletchleyPark, plugin.GetContactInformation("+442015550100").Id);
+            Assert.Equal("skype:ada.lovelace", plugin.GetContactInformation("ada.lovelace").Phone.Number);
+            // A converted lead is no longer looked up.
+            Assert.Null(plugin.GetContactInformation("0407654321"));
+        }
+
+        /// <summary>
+        /// The record is found again by its id; Mono's shell then can't open a web page here, so
+        /// the page request ends in its "file not found".
+        /// </summary>
+        [Fact]
+        public void ShowRecordFindsTheRecordAndAsksTheShellForItsPage()
+        {
+            ApplicationException notFound = Assert.Throws<ApplicationException>(() => plugin.ShowContactRecord(new Contact("003000000000099AAA", "", "", "", "", "", "", new Phone("0612000099", PhoneTypes.Other), "")));
+            Assert.Equal(LocalizedResourceManager.GetString("Salesforce Plugin", "SalesforceSession.Error.ContactNotFound"), notFound.Message);
+            Assert.Throws<System.ComponentModel.Win32Exception>(() => plugin.ShowContactRecord(plugin.GetContactInformation("02015550199")));
+        }
+
+        [Fact]
+        public void NewContactGetsTheAccountOfItsCompanyOrANewOne()
+        {
+            plugin.CreateContactRecord(new Contact("", "Charles", "Babbage", "Difference Co", "Inventor", "cb@example.com", "1 Dorset St", new Phone("0612000011", PhoneTypes.Mobile), ""));
+            plugin.CreateContactRecord(new Contact("", "Katherine", "Johnson", "Bletchley Park", "", "", "", new Phone("0612000022", PhoneTypes.Business), ""));
+            string account = find("/Salesforce/Account[@Name='Difference Co']").Attributes["Id"].Value;
+            Assert.NotNull(find("/Salesforce/Contact[@LastName='Babbage' and @FirstName='Charles' and @Title='Inventor' and @Email='cb@example.com' and @MailingStreet='1 Dorset St' and @MobilePhone='0612000011' and @AccountId='" + account + "']"));
+            Assert.NotNull(find("/Salesforce/Contact[@LastName='Johnson' and @Phone='0612000022' and @AccountId='" + BletchleyPark + "']"));
+            Assert.Single(data().SelectNodes("/Salesforce/Account[@Name='Bletchley Park']").Cast<XmlNode>());
+        }
+
+        /// <summary>
+        /// Quotes and backslashes in a value stay inside the SOQL text, so the company is found
+        /// again by its name.
+        /// </summary>
+        [Fact]
+        public void CompanyNameWithQuoteAndBackslashIsFoundAgain()
+        {
+            plugin.CreateContactRecord(new Contact("", "Tim", "O'Reilly", @"O'Reilly \ Sons", "", "", "", new Phone("0612000033", PhoneTypes.Home), ""));
+            plugin.CreateContactRecord(new Contact("", "Dale", "Dougherty", @"O'Reilly \ Sons", "", "", "", new Phone("0612000044", PhoneTypes.Other), ""));
+            Assert.Single(data().SelectNodes("/Salesforce/Account[@Name=\"O'Reilly \\ Sons\"]").Cast<XmlNode>());
+            Assert.NotNull(find("/Salesforce/Contact[@LastName='Dougherty' and @OtherPhone='0612000044']"));
+        }
+
+        [Fact]
+        public void EndedCallsAreStoredAsTasksOfTheRecord()
+        {
+            plugin.HasToStoreCallInformation = true;
+            phone.Type("ring 02015550199");
+            CallHandlingTests.WaitFor(() => lastCall != null);
+            phone.Type("answer");
+            CallHandlingTests.WaitFor(() => lastCall.Answered);
+            phone.Type("hangup");
+            CallHandlingTests.WaitFor(() => find("/Salesforce/Task[@WhoId='" + Alan + "']") != null);
+            XmlNode task = find("/Salesforce/Task[@WhoId='" + Alan + "']");
+            Assert.Equal("Inbound/Completed/Inbound call from Alan Turing (Bletchley Park), (0201) 555-0199", task.Attributes["CallType"].Value + "/" + task.Attributes["Status"].Value + "/" + task.Attributes["Subject"].Value);
+
+            phone.Type("dial +442015550100");
+            CallHandlingTests.WaitFor(() => lastCall.CallType == CallTypes.Outbound);
+            phone.Type("hangup");
+            CallHandlingTests.WaitFor(() => find("/Salesforce/Task[@WhatId='" + BletchleyPark + "']") != null);
+            Assert.Equal("Outbound", find("/Salesforce/Task[@WhatId='" + BletchleyPark + "']/@CallType").Value);
+            Assert.StartsWith("Not answered outbound call to", find("/Salesforce/Task[@WhatId='" + BletchleyPark + "']/@Subject").Value);
+        }
+
+        [Fact]
+        public void ClickToDialFieldsAreCreatedThenUpdated()
+        {
+            CallHandlingTests.WaitFor(() => data().SelectNodes("/Salesforce/CustomField").Count == 11);
+            Assert.Contains("http://localhost:47280/SalesforceAPI.aspx?UserAccount=\"& $User.Username &\"&Destination=\"&Fax&\"&LeadId=\"&Id", find("/Salesforce/CustomField[@fullName='Lead.Call_via_BRIVOLIA_Fax__c']/@formula").Value);
+            Assert.Equal("Text", find("/Salesforce/CustomField[@fullName='Account.Call_via_BRIVOLIA_Phone__c']/@type").Value);
+            plugin.ReloadConfiguration();
+            OutlookTests.WaitForOutput(output, "metadata update Account.Call_via_BRIVOLIA_Phone__c");
+        }
+
+        [Fact]
+        public void ClickToDialRequestIsDialedByThePhone()
+        {
+            plugin.OnOutboundCallRequest += callManager.OnOutboundCallRequest;
+            try
+            {
+                OutboundCallListenerTests.browse("GET /SalesforceAPI.aspx?UserAccount=ada@example.com&Destination=030%201234567&LeadId=00Q000000000001AAA HTTP/1.1\r\n\r\n");
+                CallHandlingTests.WaitFor(() => lastCall != null);
+                Assert.Equal("030 1234567", lastCall.Number);
+                Assert.Equal(CallTypes.Outbound, lastCall.CallType);
+                phone.Type("hangup");
+                CallHandlingTests.WaitFor(() => lastCall.Ended);
+            }
+            finally
+            {
+                plugin.OnOutboundCallRequest -= callManager.OnOutboundCallRequest;
+            }
+        }
+
+        /// <summary>
+        /// The browser's icon request is let be; a request without three parameters, or without a
+        /// destination, is reported.
+        /// </summary>
+        [Fact]
+        public void MalformedClickToDialRequestsAreReported()
+        {
+            plugin.OnOutboundCallRequest += callManager.OnOutboundCallRequest;
+            string log = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "BRIVOLIA CRM Integration", "Salesforce.log");
+            Func<string, int> logged = text => File.ReadAllText(log).Split(new string[] { text }, StringSplitOptions.None).Length;
+            try
+            {
+                string[] requests = { "GET /favicon.ico HTTP/1.1", "GET /SalesforceAPI.aspx?Destination=0301234567&LeadId=00Q000000000001AAA HTTP/1.1", "GET /SalesforceAPI.aspx?UserAccount=ada@example.com&Destination=&LeadId=00Q000000000001AAA HTTP/1.1" };
+                string[] errors = { null, "SalesforcePlugin.Error.InvalidRequestFormat", "SalesforcePlugin.Error.DestinationIsEmpty" };
+                for (int i = 0; i < requests.Length; i++)
+                {
+                    string text = errors[i] == null ? "The call request could not be processed" : LocalizedResourceManager.GetString("Salesforce Plugin", errors[i]);
+                    int before = logged(text);
+                    OutboundCallListenerTests.browse(requests[i] + "\r\n\r\n");
+                    if (errors[i] == null)
+                    {
+                        System.Threading.Thread.Sleep(1000);
+                        Assert.Equal(before, logged(text));
+                        continue;
+                    }
+                    CallHandlingTests.WaitFor(() => logged(text) > before && Application.OpenForms.Count > 0);
+                    // The plug-in shows the error in a message box; the user closes it.
+                    foreach (Form messageBox in Application.OpenForms.Cast<Form>().ToList())
+                        messageBox.Invoke(new MethodInvoker(messageBox.Close));
+                }
+                Assert.Null(lastCall);
+            }
+            finally
+            {
+                plugin.OnOutboundCallRequest -= callManager.OnOutboundCallRequest;
+            }
+        }
+
+        [Fact]
+        public void SavedSettingsAreUsedAtTheNextLogin()
+        {
+            configure(control => ((CheckBox)control.Controls.Find("chkLookupLeads", true)[0]).Checked = false);
+            Assert.Equal("False", configurationManager.GetValue(Section, "LookupLeads", ""));
+            Assert.Null(plugin.GetContactInformation("+49301234567"));
+            Assert.ThrowsAny<Exception>(() => configure(control => control.Controls.Find("txtSecurityToken", true)[0].Text = "OLDTOKEN"));
+            configure(control => control.Controls.Find("txtSecurityToken", true)[0].Text = "TOKEN42");
+            Assert.Equal("Turing", plugin.GetContactInformation("02015550199").LastName);
+        }
+
+        [Fact]
+        public void WrongPasswordGivesTheStartingError()
+        {
+            configurationManager.SetCryptedValue(Section, "Password", "wrong");
+            ApplicationException exception = Assert.Throws<ApplicationException>(() => plugin.Start());
+            Assert.StartsWith(LocalizedResourceManager.GetString("Salesforce Plugin", "SalesforcePlugin.Error.Starting").Replace("{0}", ""), exception.Message);
+        }
+
+        private void configure(Action<Control> change)
+        {
+            ActTests.Configure(plugin, change);
+        }
+
+        private XmlDocument data()
+        {
+            XmlDocument document = new XmlDocument();
+            document.Load(Path.Combine(folder, "Salesforce.xml"));
+            return document;
+        }
+
+        private XmlNode find(string xpath)
+        {
+            return data().SelectSingleNode(xpath);
+        }
+    }
+}
