@@ -83,6 +83,10 @@ namespace SOLLAVEX.CRM.Tests
                 salesforce.Kill();
         }
 
+        /// <summary>
+        /// Two other contacts end in the same four digits and come first, so Alan is on the
+        /// second page of the query.
+        /// </summary>
         [Fact]
         public void RungCallShowsTheContactLeadOrAccountWithThatNumber()
         {
@@ -91,6 +95,8 @@ namespace SOLLAVEX.CRM.Tests
             Assert.Equal(new string[] { Alan, "Alan", "Turing", "Bletchley Park", "(0201) 555-0199" }, new string[] { lastCall.Contact.Id, lastCall.Contact.FirstName, lastCall.Contact.LastName, lastCall.Contact.Company, lastCall.Contact.Phone.Number });
             phone.Type("hangup");
             CallHandlingTests.WaitFor(() => lastCall.Ended);
+            lock (output)
+                Assert.Contains(output, line => line != null && line.StartsWith("queryMore "));
             Assert.Equal("Hopper", plugin.GetContactInformation("+49301234567").LastName);
             Assert.Equal(BletchleyPark, plugin.GetContactInformation("+442015550100").Id);
             Assert.Equal("skype:ada.lovelace", plugin.GetContactInformation("ada.lovelace").Phone.Number);
