@@ -37,14 +37,10 @@ namespace SOLLAVEX.CRM
             addRow(table, "txtSecurityToken", txtSecurityToken);
             addRow(table, "txtMaxCompareLength", txtMaxCompareLength);
             addRow(table, "txtLikeCriteriaLength", txtLikeCriteriaLength);
-            foreach (CheckBox checkBox in new CheckBox[] { chkCreateCustomFields, chkLookupContacts, chkLookupLeads, chkLookupAccounts })
-            {
-                checkBox.Name = checkBox == chkCreateCustomFields ? "chkCreateCustomFields" : checkBox == chkLookupContacts ? "chkLookupContacts" : checkBox == chkLookupLeads ? "chkLookupLeads" : "chkLookupAccounts";
-                checkBox.Text = getString(checkBox.Name + ".Text");
-                checkBox.AutoSize = true;
-                table.Controls.Add(checkBox);
-                table.SetColumnSpan(checkBox, 2);
-            }
+            addCheckBox(table, "chkCreateCustomFields", chkCreateCustomFields);
+            addCheckBox(table, "chkLookupContacts", chkLookupContacts);
+            addCheckBox(table, "chkLookupLeads", chkLookupLeads);
+            addCheckBox(table, "chkLookupAccounts", chkLookupAccounts);
             Controls.Add(table);
             Size = new Size(380, 280);
 
@@ -93,6 +89,18 @@ namespace SOLLAVEX.CRM
             control.Dock = DockStyle.Fill;
             table.Controls.Add(label);
             table.Controls.Add(control);
+        }
+
+        /// <summary>
+        /// A check box carries its own text and spans both columns.
+        /// </summary>
+        private void addCheckBox(TableLayoutPanel table, string name, CheckBox checkBox)
+        {
+            checkBox.Name = name;
+            checkBox.Text = getString(name + ".Text");
+            checkBox.AutoSize = true;
+            table.Controls.Add(checkBox);
+            table.SetColumnSpan(checkBox, 2);
         }
 
         private static string getString(string key)

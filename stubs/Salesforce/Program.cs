@@ -11,7 +11,6 @@ using System.Linq;
 using System.Net;
 using System.Security;
 using System.Text;
-using System.Text.RegularExpressions;
 using System.Threading;
 using System.Xml;
 
@@ -19,7 +18,6 @@ namespace Salesforce
 {
     internal static class Program
     {
-        private const string Enterprise = "urn:enterprise.soap.sforce.com";
         private const string Metadata = "http://soap.sforce.com/2006/04/metadata";
         private static readonly object lockObj = new object();
         private static readonly HashSet<string> sessions = new HashSet<string>();
