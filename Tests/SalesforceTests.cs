@@ -215,10 +215,12 @@ namespace SOLLAVEX.CRM.Tests
                         Assert.Equal(before, logged(text));
                         continue;
                     }
-                    CallHandlingTests.WaitFor(() => logged(text) > before && Application.OpenForms.Count > 0);
-                    // The plug-in shows the error in a message box; the user closes it.
+                    // The plug-in shows the error in a message box; the user closes it once it is
+                    // on the screen, and the next request is handled after that.
+                    CallHandlingTests.WaitFor(() => logged(text) > before && Application.OpenForms.Cast<Form>().Any(form => form.Visible));
                     foreach (Form messageBox in Application.OpenForms.Cast<Form>().ToList())
                         messageBox.Invoke(new MethodInvoker(messageBox.Close));
+                    CallHandlingTests.WaitFor(() => Application.OpenForms.Count == 0);
                 }
                 Assert.Null(lastCall);
             }
