@@ -198,36 +198,56 @@ namespace SOLLAVEX.CRM.Tests
         public void MalformedClickToDialRequestsAreReported()
         {
             plugin.OnOutboundCallRequest += callManager.OnOutboundCallRequest;
-            string log = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "BRIVOLIA CRM Integration", "Salesforce.log");
-            Func<string, int> logged = text => File.ReadAllText(log).Split(new string[] { text }, StringSplitOptions.None).Length;
             try
             {
                 string[] requests = { "GET /favicon.ico HTTP/1.1", "GET /SalesforceAPI.aspx?Destination=0301234567&LeadId=00Q000000000001AAA HTTP/1.1", "GET /SalesforceAPI.aspx?UserAccount=ada@example.com&Destination=&LeadId=00Q000000000001AAA HTTP/1.1" };
                 string[] errors = { null, "SalesforcePlugin.Error.InvalidRequestFormat", "SalesforcePlugin.Error.DestinationIsEmpty" };
-                for (int i = 0; i < requests.Length; i++)
-                {
-                    string text = errors[i] == null ? "The call request could not be processed" : LocalizedResourceManager.GetString("Salesforce Plugin", errors[i]);
-                    int before = logged(text);
-                    OutboundCallListenerTests.browse(requests[i] + "\r\n\r\n");
-                    if (errors[i] == null)
-                    {
-                        System.Threading.Thread.Sleep(1000);
-                        Assert.Equal(before, logged(text));
-                        continue;
-                    }
-                    // The plug-in shows the error in a message box; the user closes it once it is
-                    // on the screen, and the next request is handled after that.
-                    CallHandlingTests.WaitFor(() => logged(text) > before && Application.OpenForms.Cast<Form>().Any(form => form.Visible));
-                    foreach (Form messageBox in Application.OpenForms.Cast<Form>().ToList())
-                        messageBox.Invoke(new MethodInvoker(messageBox.Close));
-                    CallHandlingTests.WaitFor(() => Application.OpenForms.Count == 0);
-                }
+                BrowseAndCloseErrors("Salesforce.log", requests, errors.Select(error => error == null ? null : LocalizedResourceManager.GetString("Salesforce Plugin", error)).ToArray());
                 Assert.Null(lastCall);
             }
             finally
             {
                 plugin.OnOutboundCallRequest -= callManager.OnOutboundCallRequest;
             }
+        }
+
+        /// <summary>
+        /// Sends each request to the listener as a browser does. A request without an error text
+        /// is not reported; any other is logged with its text and shown in a message box, which
+        /// the user closes once it is on the screen, and the next request is handled after that.
+        /// </summary>
+        internal static void BrowseAndCloseErrors(string logName, string[] requests, string[] errors)
+        {
+            string log = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "BRIVOLIA CRM Integration", logName);
+            Func<string, int> logged = text => readLog(log).Split(new string[] { text }, StringSplitOptions.None).Length;
+            for (int i = 0; i < requests.Length; i++)
+            {
+                string text = errors[i] ?? "The call request could not be processed";
+                int before = logged(text);
+                OutboundCallListenerTests.browse(requests[i] + "\r\n\r\n");
+                if (errors[i] == null)
+                {
+                    System.Threading.Thread.Sleep(1000);
+                    Assert.Equal(before, logged(text));
+                    continue;
+                }
+                CallHandlingTests.WaitFor(() => logged(text) > before && Application.OpenForms.Cast<Form>().Any(form => form.Visible));
+                foreach (Form messageBox in Application.OpenForms.Cast<Form>().ToList())
+                    messageBox.Invoke(new MethodInvoker(messageBox.Close));
+                CallHandlingTests.WaitFor(() => Application.OpenForms.Count == 0);
+            }
+        }
+
+        /// <summary>
+        /// The log's text, read while the plug-in may write it; an ordinary read would make the
+        /// plug-in's write fail.
+        /// </summary>
+        private static string readLog(string log)
+        {
+            if (!File.Exists(log))
+                return string.Empty;
+            using (StreamReader reader = new StreamReader(new FileStream(log, FileMode.Open, FileAccess.Read, FileShare.ReadWrite)))
+                return reader.ReadToEnd();
         }
 
         [Fact]

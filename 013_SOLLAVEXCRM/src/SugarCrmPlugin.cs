@@ -160,13 +160,13 @@ namespace SOLLAVEX.CRM
         {
             try
             {
-                LogHelper.Log(Environment.SpecialFolder.ApplicationData, "Microsoft Dynamics CRM.log", "BRIVOLIA Outbound Call Listener is disconnected, trying to re-connect.");
+                LogHelper.Log(Environment.SpecialFolder.ApplicationData, "SugarCRM.log", "BRIVOLIA Outbound Call Listener is disconnected, trying to re-connect.");
 
                 // This reconnects the existing client instance on the loopback port from the
                 // listener's configuration, which defaults to 47281.
                 tcpClient.Connect(new IPEndPoint(IPAddress.Loopback, Convert.ToInt32(serviceConfigurationManager.GetValue("BRIVOLIA Outbound Call Listener", "ClientsPort", "47281"))));
 
-                LogHelper.Log(Environment.SpecialFolder.ApplicationData, "Microsoft Dynamics CRM.log", "BRIVOLIA Outbound Call Listener successfully re-connected.");
+                LogHelper.Log(Environment.SpecialFolder.ApplicationData, "SugarCRM.log", "BRIVOLIA Outbound Call Listener successfully re-connected.");
                 // The timer is disposed only after a successful connect. Failures leave it running
                 // for the next attempt.
                 reconnectTimer.Dispose();
@@ -174,7 +174,7 @@ namespace SOLLAVEX.CRM
             }
             catch (Exception ex)
             {
-                LogHelper.Log(Environment.SpecialFolder.ApplicationData, "Microsoft Dynamics CRM.log", "BRIVOLIA Outbound Call Listener could not be re-connected: " + ErrorHelper.GetErrorDescription(ex));
+                LogHelper.Log(Environment.SpecialFolder.ApplicationData, "SugarCRM.log", "BRIVOLIA Outbound Call Listener could not be re-connected: " + ErrorHelper.GetErrorDescription(ex));
             }
         }
         #endregion
@@ -264,10 +264,12 @@ namespace SOLLAVEX.CRM
         {
             lock (lockObj)
             {
-                string newServer = configurationManager.GetValue("SugarCRM Plug-in", "Server", "");
-                // Int32.TryParse sets newPort to 0 when parsing fails, so a non-numeric Port
-                // yields 0 rather than 80.
-                int newPort = 80; Int32.TryParse(configurationManager.GetValue("SugarCRM Plug-in", "Port", "80"), out newPort);
+                // The session logs in to the URL and with the timeout (seconds) that the
+                // configuration control saves.
+                string newServer = configurationManager.GetValue("SugarCRM Plug-in", "SugarCrmUrl", "");
+                // Int32.TryParse sets newPort to 0 when parsing fails, so a non-numeric timeout
+                // yields 0 rather than 20.
+                int newPort = 20; Int32.TryParse(configurationManager.GetValue("SugarCRM Plug-in", "ConnectionTimeout", "20"), out newPort);
                 string newUserName = configurationManager.GetValue("SugarCRM Plug-in", "UserName", "");
                 string newPassword = configurationManager.GetCryptedValue("SugarCRM Plug-in", "Password", "");
 
