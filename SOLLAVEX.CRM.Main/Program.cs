@@ -12,7 +12,7 @@ namespace SOLLAVEX.CRM
             Application.SetCompatibleTextRenderingDefault(false);
 
             // Every CRM plug-in that builds; each one joins this list with its own part.
-            IPlugin[] plugins = new IPlugin[] { new OutlookPlugin(), new SageActPlugin(), new GoogleAppsPlugin(), new SalesforcePlugin(), new SugarCrmPlugin() };
+            IPlugin[] plugins = new IPlugin[] { new OutlookPlugin(), new SageActPlugin(), new GoogleAppsPlugin(), new SalesforcePlugin(), new SugarCrmPlugin(), new DynamicsPlugin() };
 
             MainForm mainForm = new MainForm(plugins);
             // Ctrl+C in the terminal that started it (under Xvfb there is no close button) closes

@@ -219,7 +219,7 @@ namespace SOLLAVEX.CRM.Tests
         internal static void BrowseAndCloseErrors(string logName, string[] requests, string[] errors)
         {
             string log = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "BRIVOLIA CRM Integration", logName);
-            Func<string, int> logged = text => readLog(log).Split(new string[] { text }, StringSplitOptions.None).Length;
+            Func<string, int> logged = text => ReadLog(log).Split(new string[] { text }, StringSplitOptions.None).Length;
             for (int i = 0; i < requests.Length; i++)
             {
                 string text = errors[i] ?? "The call request could not be processed";
@@ -242,7 +242,7 @@ namespace SOLLAVEX.CRM.Tests
         /// The log's text, read while the plug-in may write it; an ordinary read would make the
         /// plug-in's write fail.
         /// </summary>
-        private static string readLog(string log)
+        internal static string ReadLog(string log)
         {
             if (!File.Exists(log))
                 return string.Empty;

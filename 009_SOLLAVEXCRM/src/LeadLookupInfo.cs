@@ -126,7 +126,8 @@ namespace SOLLAVEX.CRM
                 telephone == l.address2_telephone2 ||
                 telephone == l.address2_telephone3 ||
                 telephone == l.fax ||
-                telephone == l.telephone1)
+                telephone == l.telephone1 ||
+                telephone == l.telephone3)
             {
                 return PhoneTypes.Office;
             }

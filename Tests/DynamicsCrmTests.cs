@@ -1,0 +1,220 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using System.Xml;
+using Xunit;
+
+namespace SOLLAVEX.CRM.Tests
+{
+    /// <summary>
+    /// Each test runs the Dynamics CRM stand-in in a process of its own on a fresh copy of its
+    /// data, the Outbound Call Listener as its service does, and a Dynamics plug-in as the main
+    /// program holds it, logged in on-premise to the organization Brivolia.
+    /// </summary>
+    [Collection("Phone")]
+    public class DynamicsCrmTests : IDisposable
+    {
+        private const string Section = "Microsoft Dynamics CRM4 Plug-in";
+        private const string Alan = "c0000000-0000-0000-0000-000000000001";
+        private const string Grace = "1ead0000-0000-0000-0000-000000000001";
+
+        private readonly PhoneFixture phone;
+        private readonly ConfigurationManager configurationManager = new ConfigurationManager("BRIVOLIA CRM Integration.ini");
+        private readonly CallManager callManager = new CallManager();
+        private readonly string folder = Path.Combine(Path.GetTempPath(), "brivolia-tests", Guid.NewGuid().ToString("N"));
+        private readonly List<string> output = new List<string>();
+        private readonly Process dynamicsCrm;
+        private readonly OutboundCallListenerManager listener = new OutboundCallListenerManager();
+        private readonly DynamicsPlugin plugin;
+        private Call lastCall;
+
+        public DynamicsCrmTests(PhoneFixture phone)
+        {
+            this.phone = phone;
+            Directory.CreateDirectory(folder);
+            File.Copy(Path.Combine(OutlookTests.BinFolder, "DynamicsCrm.xml"), Path.Combine(folder, "DynamicsCrm.xml"));
+            // Calls are stored only where a test waits for them (see SugarCrmTests).
+            string[] settings = { "Organization", "Brivolia", "Server", "127.0.0.1", "Port", "47310", "IsInternetFacing", "False", "UseDefaultCredentials", "False",
+                "UserName", "ada", "Domain", "BRIVOLIA", "UseSecureConnection", "False", "StoreCallInformation", "False" };
+            for (int i = 0; i < settings.Length; i += 2)
+                configurationManager.SetValue(Section, settings[i], settings[i + 1]);
+            configurationManager.SetCryptedValue(Section, "Password", "secret");
+
+            dynamicsCrm = PhoneFixture.StartStandIn(string.Format("\"{0}\" 47310 \"{1}\"", Path.Combine(OutlookTests.BinFolder, "DynamicsCrm.exe"), Path.Combine(folder, "DynamicsCrm.xml")), output);
+            plugin = new DynamicsPlugin();
+            try
+            {
+                OutlookTests.WaitForOutput(output, "Listening");
+                plugin.Start();
+            }
+            catch
+            {
+                Dispose();
+                throw;
+            }
+            callManager.ActivePlugin = plugin;
+            callManager.OnCallChanged += delegate(Call call) { lastCall = call; };
+            callManager.Start();
+        }
+
+        public void Dispose()
+        {
+            listener.Dispose();
+            if (callManager.ActivePlugin != null)
+                callManager.Stop();
+            plugin.Stop();
+            if (!dynamicsCrm.HasExited)
+                dynamicsCrm.StandardInput.WriteLine("quit");
+            if (!dynamicsCrm.WaitForExit(10000))
+                dynamicsCrm.Kill();
+        }
+
+        /// <summary>
+        /// On-premise, the user goes over HTTP; Internet-facing, in the request, for a ticket that
+        /// later calls carry.
+        /// </summary>
+        [Fact]
+        public void LoginWorksOnPremiseAndInternetFacingButNotForAnUnknownOrganization()
+        {
+            OutlookTests.WaitForOutput(output, "AD RetrieveOrganizationsRequest");
+            configurationManager.SetValue(Section, "IsInternetFacing", "True");
+            plugin.ReloadConfiguration();
+            OutlookTests.WaitForOutput(output, "SPLA RetrieveCrmTicketRequest BRIVOLIA\\ada Brivolia");
+            Assert.Equal("Turing", plugin.GetContactInformation("+441908640199").LastName);
+
+            configurationManager.SetValue(Section, "Organization", "Nowhere");
+            ApplicationException exception = Assert.Throws<ApplicationException>(() => plugin.Start());
+            Assert.Equal(string.Format(LocalizedResourceManager.GetString("Microsoft Dynamics CRM4 Plugin", "DynamicsPlugin.Error.Starting"), string.Format(LocalizedResourceManager.GetString("Microsoft Dynamics CRM4 Plugin", "DynamicsPlugin.Error.InvalidOrganizationName"), "Nowhere")), exception.Message);
+        }
+
+        [Fact]
+        public void RungCallShowsTheContactAccountOrLeadWithThatNumber()
+        {
+            phone.Type("ring 01908640199");
+            CallHandlingTests.WaitFor(() => lastCall != null);
+            Assert.Equal(new string[] { Alan, "Alan", "Turing", "Bletchley Park", "Mathematician", "alan@example.com", "+441908640199" },
+                new string[] { lastCall.Contact.Id, lastCall.Contact.FirstName, lastCall.Contact.LastName, lastCall.Contact.Company, lastCall.Contact.JobTitle, lastCall.Contact.Email, lastCall.Contact.Phone.Number });
+            phone.Type("hangup");
+            CallHandlingTests.WaitFor(() => lastCall.Ended);
+            Contact account = plugin.GetContactInformation("01908640404");
+            Assert.Equal(new string[] { "Bletchley Park", "Sherwood Drive\nMilton Keynes\nUnited Kingdom" }, new string[] { account.Company, account.Address });
+            Assert.Equal("Compilers Inc.", plugin.GetContactInformation("0301234567").Company);
+        }
+
+        /// <summary>
+        /// Hedy's number is also Konrad's but for its prefix: the exact pass finds the lead before
+        /// the like-criteria pass could find the contact, which it does for another prefix. A
+        /// number no longer than the compared digits gets no like-criteria pass.
+        /// </summary>
+        [Fact]
+        public void LikeCriteriaPassComesAfterTheExactOne()
+        {
+            Assert.Equal("Lamarr", plugin.GetContactInformation("+49407654321").LastName);
+            Assert.Equal("Zuse", plugin.GetContactInformation("0047654321").LastName);
+            Assert.Null(plugin.GetContactInformation("7654321"));
+        }
+
+        /// <summary>
+        /// A lead's telephone3 is an office number, as a contact's is.
+        /// </summary>
+        [Fact]
+        public void PhoneTypesFollowTheAttributeThatHoldsTheNumber()
+        {
+            string[] numbers = { "+33612345678", "+33612345600", "+447700900123", "+49301234599", "+49407654321", "+441908640405" };
+            Assert.Equal(new PhoneTypes[] { PhoneTypes.Home, PhoneTypes.Office, PhoneTypes.Mobile, PhoneTypes.Office, PhoneTypes.Mobile, PhoneTypes.Office },
+                numbers.Select(number => plugin.GetContactInformation(number).Phone.Type).ToArray());
+        }
+
+        /// <summary>
+        /// Mono's shell can't open a web page here, so the request ends in its "file not found"
+        /// after the URL is logged. On-premise pages are under the organization's name.
+        /// </summary>
+        [Fact]
+        public void ShowRecordAsksTheShellForThePageOfTheRecord()
+        {
+            string log = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "BRIVOLIA CRM Integration", "Microsoft Dynamics CRM.log");
+            Assert.Throws<System.ComponentModel.Win32Exception>(() => plugin.ShowContactRecord(plugin.GetContactInformation("+49301234567")));
+            Assert.EndsWith("Opening record using URL http://127.0.0.1:47310/Brivolia/sfa/leads/edit.aspx?id={" + Grace + "}", SalesforceTests.ReadLog(log).TrimEnd());
+            configurationManager.SetValue(Section, "IsInternetFacing", "True");
+            plugin.ReloadConfiguration();
+            Assert.Throws<System.ComponentModel.Win32Exception>(() => plugin.ShowContactRecord(plugin.GetContactInformation("+441908640199")));
+            Assert.EndsWith("Opening record using URL http://127.0.0.1:47310/sfa/conts/edit.aspx?id={" + Alan + "}", SalesforceTests.ReadLog(log).TrimEnd());
+        }
+
+        [Fact]
+        public void NewContactGetsItsFieldsAndTheAccountOfItsCompany()
+        {
+            plugin.CreateContactRecord(new Contact("", "Charles", "Babbage", "Bletchley Park", "Inventor", "cb@example.com", "1 Dorset St", new Phone("0612000011", PhoneTypes.Mobile), ""));
+            Assert.NotNull(find("//contact[@firstname='Charles' and @lastname='Babbage' and @jobtitle='Inventor' and @emailaddress1='cb@example.com' and @address1_line1='1 Dorset St' and @mobilephone='0612000011' and @parentcustomerid='a0000000-0000-0000-0000-000000000001' and @parentcustomeridtype='account']"));
+            Assert.Equal("Bletchley Park", plugin.GetContactInformation("0612000011").Company);
+        }
+
+        [Fact]
+        public void EndedCallsAreStoredAsPhoneCallsRegardingTheRecord()
+        {
+            plugin.HasToStoreCallInformation = true;
+            phone.Type("ring 01908640199");
+            CallHandlingTests.WaitFor(() => lastCall != null);
+            phone.Type("answer");
+            CallHandlingTests.WaitFor(() => lastCall.Answered);
+            phone.Type("hangup");
+            CallHandlingTests.WaitFor(() => find("//phonecall[@regardingobjectid='" + Alan + "']") != null);
+            XmlNode call = find("//phonecall[@regardingobjectid='" + Alan + "']");
+            Assert.Equal("contact/false/+441908640199/Inbound call from Alan Turing (Bletchley Park), +441908640199", string.Join("/", new string[] { "regardingobjectidtype", "directioncode", "phonenumber", "subject" }.Select(field => call.Attributes[field].Value)));
+
+            phone.Type("dial +49301234567");
+            CallHandlingTests.WaitFor(() => lastCall.CallType == CallTypes.Outbound);
+            phone.Type("hangup");
+            CallHandlingTests.WaitFor(() => find("//phonecall[@regardingobjectid='" + Grace + "']") != null);
+            Assert.Equal("lead/true", string.Join("/", new string[] { "regardingobjectidtype", "directioncode" }.Select(field => find("//phonecall[@regardingobjectid='" + Grace + "']").Attributes[field].Value)));
+        }
+
+        [Fact]
+        public void ClickToDialRequestIsDialedByThePhone()
+        {
+            plugin.OnOutboundCallRequest += callManager.OnOutboundCallRequest;
+            try
+            {
+                OutboundCallListenerTests.browse("GET /?type=lead&id=" + Grace + "&phone_type=telephone3 HTTP/1.1\r\n\r\n");
+                CallHandlingTests.WaitFor(() => lastCall != null);
+                Assert.Equal("+49301234599", lastCall.Number);
+                Assert.Equal(CallTypes.Outbound, lastCall.CallType);
+                phone.Type("hangup");
+                CallHandlingTests.WaitFor(() => lastCall.Ended);
+            }
+            finally
+            {
+                plugin.OnOutboundCallRequest -= callManager.OnOutboundCallRequest;
+            }
+        }
+
+        /// <summary>
+        /// The organization Analytical holds no records; the Internet-facing login reaches
+        /// Brivolia's with a ticket.
+        /// </summary>
+        [Fact]
+        public void SavedSettingsAreUsedAtTheNextLogin()
+        {
+            ActTests.Configure(plugin, control => control.Controls.Find("txtOrganization", true)[0].Text = "Analytical");
+            Assert.Null(plugin.GetContactInformation("+441908640199"));
+            ActTests.Configure(plugin, control =>
+            {
+                control.Controls.Find("txtOrganization", true)[0].Text = "Brivolia";
+                ((CheckBox)control.Controls.Find("chkIsInternetFacing", true)[0]).Checked = true;
+            });
+            Assert.Equal("True", configurationManager.GetValue(Section, "IsInternetFacing", ""));
+            Assert.Equal("Turing", plugin.GetContactInformation("+441908640199").LastName);
+            OutlookTests.WaitForOutput(output, "SPLA RetrieveCrmTicketRequest BRIVOLIA\\ada Brivolia");
+        }
+
+        private XmlNode find(string xpath)
+        {
+            XmlDocument document = new XmlDocument();
+            document.Load(Path.Combine(folder, "DynamicsCrm.xml"));
+            return document.SelectSingleNode(xpath);
+        }
+    }
+}
