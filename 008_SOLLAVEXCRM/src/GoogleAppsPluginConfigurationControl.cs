@@ -26,33 +26,20 @@ namespace SOLLAVEX.CRM
 
         public GoogleAppsPluginConfigurationControl()
         {
-            txtEmail.Name = "txtEmail";
-            txtPassword.Name = "txtPassword";
             txtPassword.UseSystemPasswordChar = true;
-            txtConnectionTimeout.Name = "txtConnectionTimeout";
             txtConnectionTimeout.Minimum = 1;
             txtConnectionTimeout.Maximum = 3600;
             // The same floor of 5 digits that the lookup applies.
-            txtMaxCompareLength.Name = "txtMaxCompareLength";
             txtMaxCompareLength.Minimum = 5;
             txtMaxCompareLength.Maximum = 99;
-            chkUseDefaultBrowser.Name = "chkUseDefaultBrowser";
-            chkUseDefaultBrowser.Text = getString("chkUseDefaultBrowser.Text");
-            chkUseDefaultBrowser.AutoSize = true;
-            txtCustomBrowser.Name = "txtCustomBrowser";
 
-            TableLayoutPanel table = new TableLayoutPanel();
-            table.Dock = DockStyle.Fill;
-            table.ColumnCount = 2;
-            table.ColumnStyles.Add(new ColumnStyle(SizeType.AutoSize));
-            table.ColumnStyles.Add(new ColumnStyle(SizeType.Percent, 100));
-            addRow(table, "lblEmail.Text", txtEmail);
-            addRow(table, "lblPassword.Text", txtPassword);
-            addRow(table, "lblConnectionTimeout.Text", txtConnectionTimeout);
-            addRow(table, "lblMaxCompareLength.Text", txtMaxCompareLength);
-            table.Controls.Add(chkUseDefaultBrowser);
-            table.SetColumnSpan(chkUseDefaultBrowser, 2);
-            addRow(table, "lblCustomBrowser.Text", txtCustomBrowser);
+            TableLayoutPanel table = createTable();
+            addRow(table, "txtEmail", getString("lblEmail.Text"), txtEmail);
+            addRow(table, "txtPassword", getString("lblPassword.Text"), txtPassword);
+            addRow(table, "txtConnectionTimeout", getString("lblConnectionTimeout.Text"), txtConnectionTimeout);
+            addRow(table, "txtMaxCompareLength", getString("lblMaxCompareLength.Text"), txtMaxCompareLength);
+            addCheckBox(table, "chkUseDefaultBrowser", getString("chkUseDefaultBrowser.Text"), chkUseDefaultBrowser);
+            addRow(table, "txtCustomBrowser", getString("lblCustomBrowser.Text"), txtCustomBrowser);
             Controls.Add(table);
             Size = new Size(380, 230);
 
@@ -86,16 +73,6 @@ namespace SOLLAVEX.CRM
             configurationManager.SetValue("GoogleApps Plug-in", "MaxCompareLength", ((int)txtMaxCompareLength.Value).ToString());
             configurationManager.SetValue("GoogleApps Plug-in", "UseDefaultBrowser", chkUseDefaultBrowser.Checked ? "T" : "F");
             configurationManager.SetValue("GoogleApps Plug-in", "CustomBrowser", txtCustomBrowser.Text);
-        }
-
-        private void addRow(TableLayoutPanel table, string textKey, Control control)
-        {
-            Label label = new Label();
-            label.Text = getString(textKey);
-            label.AutoSize = true;
-            control.Dock = DockStyle.Fill;
-            table.Controls.Add(label);
-            table.Controls.Add(control);
         }
 
         private static string getString(string key)

@@ -23,23 +23,19 @@ namespace SOLLAVEX.CRM
 
         public DynamicsPluginConfigurationControl()
         {
-            TableLayoutPanel table = new TableLayoutPanel();
-            table.Dock = DockStyle.Fill;
-            table.ColumnCount = 2;
-            table.ColumnStyles.Add(new ColumnStyle(SizeType.AutoSize));
-            table.ColumnStyles.Add(new ColumnStyle(SizeType.Percent, 100));
+            TableLayoutPanel table = createTable();
             txtPassword.UseSystemPasswordChar = true;
             txtPort.Minimum = 1;
             txtPort.Maximum = 65535;
-            addRow(table, "txtOrganization", txtOrganization);
-            addRow(table, "txtServer", txtServer);
-            addRow(table, "txtPort", txtPort);
-            addCheckBox(table, "chkIsInternetFacing", chkIsInternetFacing);
-            addCheckBox(table, "chkUseDefaultCredentials", chkUseDefaultCredentials);
-            addRow(table, "txtUserName", txtUserName);
-            addRow(table, "txtPassword", txtPassword);
-            addRow(table, "txtDomain", txtDomain);
-            addCheckBox(table, "chkUseSecureConnection", chkUseSecureConnection);
+            addRow(table, "txtOrganization", getString("txtOrganization.Label"), txtOrganization);
+            addRow(table, "txtServer", getString("txtServer.Label"), txtServer);
+            addRow(table, "txtPort", getString("txtPort.Label"), txtPort);
+            addCheckBox(table, "chkIsInternetFacing", getString("chkIsInternetFacing.Text"), chkIsInternetFacing);
+            addCheckBox(table, "chkUseDefaultCredentials", getString("chkUseDefaultCredentials.Text"), chkUseDefaultCredentials);
+            addRow(table, "txtUserName", getString("txtUserName.Label"), txtUserName);
+            addRow(table, "txtPassword", getString("txtPassword.Label"), txtPassword);
+            addRow(table, "txtDomain", getString("txtDomain.Label"), txtDomain);
+            addCheckBox(table, "chkUseSecureConnection", getString("chkUseSecureConnection.Text"), chkUseSecureConnection);
             Controls.Add(table);
             Size = new Size(380, 280);
 
@@ -75,29 +71,6 @@ namespace SOLLAVEX.CRM
             configurationManager.SetCryptedValue("Microsoft Dynamics CRM4 Plug-in", "Password", txtPassword.Text);
             configurationManager.SetValue("Microsoft Dynamics CRM4 Plug-in", "Domain", txtDomain.Text);
             configurationManager.SetValue("Microsoft Dynamics CRM4 Plug-in", "UseSecureConnection", chkUseSecureConnection.Checked.ToString());
-        }
-
-        private void addRow(TableLayoutPanel table, string name, Control control)
-        {
-            Label label = new Label();
-            label.Text = getString(name + ".Label");
-            label.AutoSize = true;
-            control.Name = name;
-            control.Dock = DockStyle.Fill;
-            table.Controls.Add(label);
-            table.Controls.Add(control);
-        }
-
-        /// <summary>
-        /// A check box carries its own text and spans both columns.
-        /// </summary>
-        private void addCheckBox(TableLayoutPanel table, string name, CheckBox checkBox)
-        {
-            checkBox.Name = name;
-            checkBox.Text = getString(name + ".Text");
-            checkBox.AutoSize = true;
-            table.Controls.Add(checkBox);
-            table.SetColumnSpan(checkBox, 2);
         }
 
         private static string getString(string key)

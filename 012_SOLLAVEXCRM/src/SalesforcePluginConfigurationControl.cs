@@ -24,23 +24,19 @@ namespace SOLLAVEX.CRM
 
         public SalesforcePluginConfigurationControl()
         {
-            TableLayoutPanel table = new TableLayoutPanel();
-            table.Dock = DockStyle.Fill;
-            table.ColumnCount = 2;
-            table.ColumnStyles.Add(new ColumnStyle(SizeType.AutoSize));
-            table.ColumnStyles.Add(new ColumnStyle(SizeType.Percent, 100));
+            TableLayoutPanel table = createTable();
             txtPassword.UseSystemPasswordChar = true;
             txtMaxCompareLength.Minimum = 1;
             txtLikeCriteriaLength.Minimum = 1;
-            addRow(table, "txtUserName", txtUserName);
-            addRow(table, "txtPassword", txtPassword);
-            addRow(table, "txtSecurityToken", txtSecurityToken);
-            addRow(table, "txtMaxCompareLength", txtMaxCompareLength);
-            addRow(table, "txtLikeCriteriaLength", txtLikeCriteriaLength);
-            addCheckBox(table, "chkCreateCustomFields", chkCreateCustomFields);
-            addCheckBox(table, "chkLookupContacts", chkLookupContacts);
-            addCheckBox(table, "chkLookupLeads", chkLookupLeads);
-            addCheckBox(table, "chkLookupAccounts", chkLookupAccounts);
+            addRow(table, "txtUserName", getString("txtUserName.Label"), txtUserName);
+            addRow(table, "txtPassword", getString("txtPassword.Label"), txtPassword);
+            addRow(table, "txtSecurityToken", getString("txtSecurityToken.Label"), txtSecurityToken);
+            addRow(table, "txtMaxCompareLength", getString("txtMaxCompareLength.Label"), txtMaxCompareLength);
+            addRow(table, "txtLikeCriteriaLength", getString("txtLikeCriteriaLength.Label"), txtLikeCriteriaLength);
+            addCheckBox(table, "chkCreateCustomFields", getString("chkCreateCustomFields.Text"), chkCreateCustomFields);
+            addCheckBox(table, "chkLookupContacts", getString("chkLookupContacts.Text"), chkLookupContacts);
+            addCheckBox(table, "chkLookupLeads", getString("chkLookupLeads.Text"), chkLookupLeads);
+            addCheckBox(table, "chkLookupAccounts", getString("chkLookupAccounts.Text"), chkLookupAccounts);
             Controls.Add(table);
             Size = new Size(380, 280);
 
@@ -78,29 +74,6 @@ namespace SOLLAVEX.CRM
             configurationManager.SetValue("Salesforce Plug-in", "LookupContacts", chkLookupContacts.Checked.ToString());
             configurationManager.SetValue("Salesforce Plug-in", "LookupLeads", chkLookupLeads.Checked.ToString());
             configurationManager.SetValue("Salesforce Plug-in", "LookupAccounts", chkLookupAccounts.Checked.ToString());
-        }
-
-        private void addRow(TableLayoutPanel table, string name, Control control)
-        {
-            Label label = new Label();
-            label.Text = getString(name + ".Label");
-            label.AutoSize = true;
-            control.Name = name;
-            control.Dock = DockStyle.Fill;
-            table.Controls.Add(label);
-            table.Controls.Add(control);
-        }
-
-        /// <summary>
-        /// A check box carries its own text and spans both columns.
-        /// </summary>
-        private void addCheckBox(TableLayoutPanel table, string name, CheckBox checkBox)
-        {
-            checkBox.Name = name;
-            checkBox.Text = getString(name + ".Text");
-            checkBox.AutoSize = true;
-            table.Controls.Add(checkBox);
-            table.SetColumnSpan(checkBox, 2);
         }
 
         private static string getString(string key)
