@@ -17,6 +17,7 @@ namespace SOLLAVEX.CRM
         private string moduleName;
         private int resultIndex = -1;
         private string contactNumber = string.Empty;
+        private string comparablePart;
         private bool exactMatch = true;
 
         /// <summary>
@@ -32,6 +33,8 @@ namespace SOLLAVEX.CRM
         {
             this.resultIndex = resultIndex;
             this.contactNumber = contactNumber;
+            // Read once here: match runs for every phone field of every record.
+            comparablePart = GetComparablePart(contactNumber);
             this.exactMatch = exactMatch;
             this.moduleName = moduleName;
         }
@@ -94,7 +97,7 @@ namespace SOLLAVEX.CRM
                 return false;
             if (telephone == contactNumber || telephone == "skype:" + contactNumber)
                 return true;
-            return !exactMatch && new string(telephone.Where(char.IsDigit).ToArray()).EndsWith(GetComparablePart(contactNumber));
+            return !exactMatch && new string(telephone.Where(char.IsDigit).ToArray()).EndsWith(comparablePart);
         }
 
         /// <summary>
