@@ -1,6 +1,4 @@
 using System;
-using System.Collections.Generic;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
@@ -10,66 +8,22 @@ using Xunit;
 namespace SOLLAVEX.CRM.Tests
 {
     /// <summary>
-    /// Each test runs the Dynamics CRM stand-in in a process of its own on a fresh copy of its
-    /// data, the Outbound Call Listener as its service does, and a Dynamics plug-in as the main
-    /// program holds it, logged in on-premise to the organization Brivolia.
+    /// The Dynamics plug-in with the Dynamics CRM stand-in (see StandInPluginTests), logged in
+    /// on-premise to the organization Brivolia.
     /// </summary>
     [Collection("Phone")]
-    public class DynamicsCrmTests : IDisposable
+    public class DynamicsCrmTests : StandInPluginTests
     {
         private const string Section = "Microsoft Dynamics CRM4 Plug-in";
         private const string Alan = "c0000000-0000-0000-0000-000000000001";
         private const string Grace = "1ead0000-0000-0000-0000-000000000001";
 
-        private readonly PhoneFixture phone;
-        private readonly ConfigurationManager configurationManager = new ConfigurationManager("BRIVOLIA CRM Integration.ini");
-        private readonly CallManager callManager = new CallManager();
-        private readonly string folder = Path.Combine(Path.GetTempPath(), "brivolia-tests", Guid.NewGuid().ToString("N"));
-        private readonly List<string> output = new List<string>();
-        private readonly Process dynamicsCrm;
-        private readonly OutboundCallListenerManager listener = new OutboundCallListenerManager();
-        private readonly DynamicsPlugin plugin;
-        private Call lastCall;
-
+        // Calls are stored only where a test waits for them (see SugarCrmTests).
         public DynamicsCrmTests(PhoneFixture phone)
+            : base(phone, "DynamicsCrm", 47310, Section, new string[] { "Organization", "Brivolia", "Server", "127.0.0.1", "Port", "47310", "IsInternetFacing", "False", "UseDefaultCredentials", "False",
+                "UserName", "ada", "Domain", "BRIVOLIA", "UseSecureConnection", "False", "StoreCallInformation", "False" },
+                "secret", () => new DynamicsPlugin())
         {
-            this.phone = phone;
-            Directory.CreateDirectory(folder);
-            File.Copy(Path.Combine(OutlookTests.BinFolder, "DynamicsCrm.xml"), Path.Combine(folder, "DynamicsCrm.xml"));
-            // Calls are stored only where a test waits for them (see SugarCrmTests).
-            string[] settings = { "Organization", "Brivolia", "Server", "127.0.0.1", "Port", "47310", "IsInternetFacing", "False", "UseDefaultCredentials", "False",
-                "UserName", "ada", "Domain", "BRIVOLIA", "UseSecureConnection", "False", "StoreCallInformation", "False" };
-            for (int i = 0; i < settings.Length; i += 2)
-                configurationManager.SetValue(Section, settings[i], settings[i + 1]);
-            configurationManager.SetCryptedValue(Section, "Password", "secret");
-
-            dynamicsCrm = PhoneFixture.StartStandIn(string.Format("\"{0}\" 47310 \"{1}\"", Path.Combine(OutlookTests.BinFolder, "DynamicsCrm.exe"), Path.Combine(folder, "DynamicsCrm.xml")), output);
-            plugin = new DynamicsPlugin();
-            try
-            {
-                OutlookTests.WaitForOutput(output, "Listening");
-                plugin.Start();
-            }
-            catch
-            {
-                Dispose();
-                throw;
-            }
-            callManager.ActivePlugin = plugin;
-            callManager.OnCallChanged += delegate(Call call) { lastCall = call; };
-            callManager.Start();
-        }
-
-        public void Dispose()
-        {
-            listener.Dispose();
-            if (callManager.ActivePlugin != null)
-                callManager.Stop();
-            plugin.Stop();
-            if (!dynamicsCrm.HasExited)
-                dynamicsCrm.StandardInput.WriteLine("quit");
-            if (!dynamicsCrm.WaitForExit(10000))
-                dynamicsCrm.Kill();
         }
 
         /// <summary>
@@ -137,11 +91,11 @@ namespace SOLLAVEX.CRM.Tests
         {
             string log = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "BRIVOLIA CRM Integration", "Microsoft Dynamics CRM.log");
             Assert.Throws<System.ComponentModel.Win32Exception>(() => plugin.ShowContactRecord(plugin.GetContactInformation("+49301234567")));
-            Assert.EndsWith("Opening record using URL http://127.0.0.1:47310/Brivolia/sfa/leads/edit.aspx?id={" + Grace + "}", SalesforceTests.ReadLog(log).TrimEnd());
+            Assert.EndsWith("Opening record using URL http://127.0.0.1:47310/Brivolia/sfa/leads/edit.aspx?id={" + Grace + "}", readLog(log).TrimEnd());
             configurationManager.SetValue(Section, "IsInternetFacing", "True");
             plugin.ReloadConfiguration();
             Assert.Throws<System.ComponentModel.Win32Exception>(() => plugin.ShowContactRecord(plugin.GetContactInformation("+441908640199")));
-            Assert.EndsWith("Opening record using URL http://127.0.0.1:47310/sfa/conts/edit.aspx?id={" + Alan + "}", SalesforceTests.ReadLog(log).TrimEnd());
+            Assert.EndsWith("Opening record using URL http://127.0.0.1:47310/sfa/conts/edit.aspx?id={" + Alan + "}", readLog(log).TrimEnd());
         }
 
         [Fact]
@@ -175,8 +129,7 @@ namespace SOLLAVEX.CRM.Tests
         [Fact]
         public void ClickToDialRequestIsDialedByThePhone()
         {
-            plugin.OnOutboundCallRequest += callManager.OnOutboundCallRequest;
-            try
+            withClickToDial(() =>
             {
                 OutboundCallListenerTests.browse("GET /?type=lead&id=" + Grace + "&phone_type=telephone3 HTTP/1.1\r\n\r\n");
                 CallHandlingTests.WaitFor(() => lastCall != null);
@@ -184,11 +137,7 @@ namespace SOLLAVEX.CRM.Tests
                 Assert.Equal(CallTypes.Outbound, lastCall.CallType);
                 phone.Type("hangup");
                 CallHandlingTests.WaitFor(() => lastCall.Ended);
-            }
-            finally
-            {
-                plugin.OnOutboundCallRequest -= callManager.OnOutboundCallRequest;
-            }
+            });
         }
 
         /// <summary>
@@ -208,13 +157,6 @@ namespace SOLLAVEX.CRM.Tests
             Assert.Equal("True", configurationManager.GetValue(Section, "IsInternetFacing", ""));
             Assert.Equal("Turing", plugin.GetContactInformation("+441908640199").LastName);
             OutlookTests.WaitForOutput(output, "SPLA RetrieveCrmTicketRequest BRIVOLIA\\ada Brivolia");
-        }
-
-        private XmlNode find(string xpath)
-        {
-            XmlDocument document = new XmlDocument();
-            document.Load(Path.Combine(folder, "DynamicsCrm.xml"));
-            return document.SelectSingleNode(xpath);
         }
     }
 }

@@ -1,8 +1,5 @@
 using System;
-using System.Collections.Generic;
 using System.Configuration;
-using System.Diagnostics;
-using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using System.Xml;
@@ -11,37 +8,23 @@ using Xunit;
 namespace SOLLAVEX.CRM.Tests
 {
     /// <summary>
-    /// Each test runs the Salesforce stand-in in a process of its own on a fresh copy of its data,
-    /// the Outbound Call Listener as its service does, and a Salesforce plug-in as the main program
-    /// holds it, logged in to the stand-in.
+    /// The Salesforce plug-in with the Salesforce stand-in (see StandInPluginTests).
     /// </summary>
     [Collection("Phone")]
-    public class SalesforceTests : IDisposable
+    public class SalesforceTests : StandInPluginTests
     {
         private const string Section = "Salesforce Plug-in";
         private const string Alan = "003000000000001AAA";
         private const string BletchleyPark = "001000000000001AAA";
 
-        private readonly PhoneFixture phone;
-        private readonly ConfigurationManager configurationManager = new ConfigurationManager("BRIVOLIA CRM Integration.ini");
-        private readonly CallManager callManager = new CallManager();
-        private readonly string folder = Path.Combine(Path.GetTempPath(), "brivolia-tests", Guid.NewGuid().ToString("N"));
-        private readonly List<string> output = new List<string>();
-        private readonly Process salesforce;
-        private readonly OutboundCallListenerManager listener = new OutboundCallListenerManager();
-        private readonly SalesforcePlugin plugin;
-        private Call lastCall;
-
         public SalesforceTests(PhoneFixture phone)
+            : base(phone, "Salesforce", 47290, Section, new string[] { "UserName", "ada@example.com", "SecurityToken", "TOKEN42", "HasToCreateCustomFields", "True", "MaxCompareLength", "7", "LikeCriteriaLength", "4", "LookupContacts", "True", "LookupLeads", "True", "LookupAccounts", "True" },
+                "secret", createPlugin)
         {
-            this.phone = phone;
-            Directory.CreateDirectory(folder);
-            File.Copy(Path.Combine(OutlookTests.BinFolder, "Salesforce.xml"), Path.Combine(folder, "Salesforce.xml"));
-            string[] settings = { "UserName", "ada@example.com", "SecurityToken", "TOKEN42", "HasToCreateCustomFields", "True", "MaxCompareLength", "7", "LikeCriteriaLength", "4", "LookupContacts", "True", "LookupLeads", "True", "LookupAccounts", "True" };
-            for (int i = 0; i < settings.Length; i += 2)
-                configurationManager.SetValue(Section, settings[i], settings[i + 1]);
-            configurationManager.SetCryptedValue(Section, "Password", "secret");
+        }
 
+        private static IPlugin createPlugin()
+        {
             // The plug-in is called from threads without a message loop, as the main program's call
             // notifications are; a window's context here would hold the web services' answers.
             WindowsFormsSynchronizationContext.AutoInstall = false;
@@ -53,34 +36,7 @@ namespace SOLLAVEX.CRM.Tests
             // Web service answers are handled on pool threads that query again and wait; the tests
             // leave the pool busier than the main program does.
             System.Threading.ThreadPool.SetMinThreads(32, 32);
-
-            salesforce = PhoneFixture.StartStandIn(string.Format("\"{0}\" 47290 \"{1}\"", Path.Combine(OutlookTests.BinFolder, "Salesforce.exe"), Path.Combine(folder, "Salesforce.xml")), output);
-            plugin = new SalesforcePlugin();
-            try
-            {
-                OutlookTests.WaitForOutput(output, "Listening");
-                plugin.Start();
-            }
-            catch
-            {
-                Dispose();
-                throw;
-            }
-            callManager.ActivePlugin = plugin;
-            callManager.OnCallChanged += delegate(Call call) { lastCall = call; };
-            callManager.Start();
-        }
-
-        public void Dispose()
-        {
-            listener.Dispose();
-            if (callManager.ActivePlugin != null)
-                callManager.Stop();
-            plugin.Stop();
-            if (!salesforce.HasExited)
-                salesforce.StandardInput.WriteLine("quit");
-            if (!salesforce.WaitForExit(10000))
-                salesforce.Kill();
+            return new SalesforcePlugin();
         }
 
         /// <summary>
@@ -174,8 +130,7 @@ namespace SOLLAVEX.CRM.Tests
         [Fact]
         public void ClickToDialRequestIsDialedByThePhone()
         {
-            plugin.OnOutboundCallRequest += callManager.OnOutboundCallRequest;
-            try
+            withClickToDial(() =>
             {
                 OutboundCallListenerTests.browse("GET /SalesforceAPI.aspx?UserAccount=ada@example.com&Destination=030%201234567&LeadId=00Q000000000001AAA HTTP/1.1\r\n\r\n");
                 CallHandlingTests.WaitFor(() => lastCall != null);
@@ -183,11 +138,7 @@ namespace SOLLAVEX.CRM.Tests
                 Assert.Equal(CallTypes.Outbound, lastCall.CallType);
                 phone.Type("hangup");
                 CallHandlingTests.WaitFor(() => lastCall.Ended);
-            }
-            finally
-            {
-                plugin.OnOutboundCallRequest -= callManager.OnOutboundCallRequest;
-            }
+            });
         }
 
         /// <summary>
@@ -197,57 +148,13 @@ namespace SOLLAVEX.CRM.Tests
         [Fact]
         public void MalformedClickToDialRequestsAreReported()
         {
-            plugin.OnOutboundCallRequest += callManager.OnOutboundCallRequest;
-            try
+            withClickToDial(() =>
             {
                 string[] requests = { "GET /favicon.ico HTTP/1.1", "GET /SalesforceAPI.aspx?Destination=0301234567&LeadId=00Q000000000001AAA HTTP/1.1", "GET /SalesforceAPI.aspx?UserAccount=ada@example.com&Destination=&LeadId=00Q000000000001AAA HTTP/1.1" };
                 string[] errors = { null, "SalesforcePlugin.Error.InvalidRequestFormat", "SalesforcePlugin.Error.DestinationIsEmpty" };
-                BrowseAndCloseErrors("Salesforce.log", requests, errors.Select(error => error == null ? null : LocalizedResourceManager.GetString("Salesforce Plugin", error)).ToArray());
+                browseAndCloseErrors("Salesforce.log", requests, errors.Select(error => error == null ? null : LocalizedResourceManager.GetString("Salesforce Plugin", error)).ToArray());
                 Assert.Null(lastCall);
-            }
-            finally
-            {
-                plugin.OnOutboundCallRequest -= callManager.OnOutboundCallRequest;
-            }
-        }
-
-        /// <summary>
-        /// Sends each request to the listener as a browser does. A request without an error text
-        /// is not reported; any other is logged with its text and shown in a message box, which
-        /// the user closes once it is on the screen, and the next request is handled after that.
-        /// </summary>
-        internal static void BrowseAndCloseErrors(string logName, string[] requests, string[] errors)
-        {
-            string log = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "BRIVOLIA CRM Integration", logName);
-            Func<string, int> logged = text => ReadLog(log).Split(new string[] { text }, StringSplitOptions.None).Length;
-            for (int i = 0; i < requests.Length; i++)
-            {
-                string text = errors[i] ?? "The call request could not be processed";
-                int before = logged(text);
-                OutboundCallListenerTests.browse(requests[i] + "\r\n\r\n");
-                if (errors[i] == null)
-                {
-                    System.Threading.Thread.Sleep(1000);
-                    Assert.Equal(before, logged(text));
-                    continue;
-                }
-                CallHandlingTests.WaitFor(() => logged(text) > before && Application.OpenForms.Cast<Form>().Any(form => form.Visible));
-                foreach (Form messageBox in Application.OpenForms.Cast<Form>().ToList())
-                    messageBox.Invoke(new MethodInvoker(messageBox.Close));
-                CallHandlingTests.WaitFor(() => Application.OpenForms.Count == 0);
-            }
-        }
-
-        /// <summary>
-        /// The log's text, read while the plug-in may write it; an ordinary read would make the
-        /// plug-in's write fail.
-        /// </summary>
-        internal static string ReadLog(string log)
-        {
-            if (!File.Exists(log))
-                return string.Empty;
-            using (StreamReader reader = new StreamReader(new FileStream(log, FileMode.Open, FileAccess.Read, FileShare.ReadWrite)))
-                return reader.ReadToEnd();
+            });
         }
 
         [Fact]
@@ -272,18 +179,6 @@ namespace SOLLAVEX.CRM.Tests
         private void configure(Action<Control> change)
         {
             ActTests.Configure(plugin, change);
-        }
-
-        private XmlDocument data()
-        {
-            XmlDocument document = new XmlDocument();
-            document.Load(Path.Combine(folder, "Salesforce.xml"));
-            return document;
-        }
-
-        private XmlNode find(string xpath)
-        {
-            return data().SelectSingleNode(xpath);
         }
     }
 }

@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
@@ -10,70 +9,25 @@ using Xunit;
 namespace SOLLAVEX.CRM.Tests
 {
     /// <summary>
-    /// Each test runs the SugarCRM stand-in in a process of its own on a fresh copy of its data,
-    /// the Outbound Call Listener as its service does, and a SugarCRM plug-in as the main program
-    /// holds it, logged in to the stand-in.
+    /// The SugarCRM plug-in with the SugarCRM stand-in (see StandInPluginTests).
     /// </summary>
     [Collection("Phone")]
-    public class SugarCrmTests : IDisposable
+    public class SugarCrmTests : StandInPluginTests
     {
         private const string Section = "SugarCRM Plug-in";
         private const string Url = "http://127.0.0.1:47300/sugarcrm";
         private const string Alan = "c0000000-0000-0000-0000-000000000001";
         private const string Grace = "l0000000-0000-0000-0000-000000000001";
 
-        private readonly PhoneFixture phone;
-        private readonly ConfigurationManager configurationManager = new ConfigurationManager("BRIVOLIA CRM Integration.ini");
-        private readonly CallManager callManager = new CallManager();
-        private readonly string folder = Path.Combine(Path.GetTempPath(), "brivolia-tests", Guid.NewGuid().ToString("N"));
-        private readonly List<string> output = new List<string>();
-        private readonly Process sugarCrm;
-        private readonly OutboundCallListenerManager listener = new OutboundCallListenerManager();
-        private readonly SugarCrmPlugin plugin;
-        private Call lastCall;
-
+        // Calls are stored only where a test waits for them: one still being stored when the
+        // test's call manager stops is cut off on Mono, and with it the connections to the
+        // stand-in.
         public SugarCrmTests(PhoneFixture phone)
-        {
-            this.phone = phone;
-            Directory.CreateDirectory(folder);
-            File.Copy(Path.Combine(OutlookTests.BinFolder, "SugarCrm.xml"), Path.Combine(folder, "SugarCrm.xml"));
-            string[] settings = { "SugarCrmUrl", Url, "ConnectionTimeout", "20", "UserName", "admin", "SendPassworkInPlainText", "False", "MaxCompareLength", "7",
+            : base(phone, "SugarCrm", 47300, Section, new string[] { "SugarCrmUrl", Url, "ConnectionTimeout", "20", "UserName", "admin", "SendPassworkInPlainText", "False", "MaxCompareLength", "7",
                 "LookupContactsOrder", "0", "LookupLeadsOrder", "1", "LookupAccountsOrder", "-1", "OpenCallLogOnCallStart", "F", "UseDefaultBrowser", "T", "CustomBrowser", "", "OpenCreatedContact", "F", "StoreCallInformation", "False",
-                "FieldMappingFirstName", "first_name", "FieldMappingLastName", "last_name", "FieldMappingCompany", "account_name", "FieldMappingJobTitle", "title", "FieldMappingEMail", "email1", "FieldMappingAddress", "primary_address_street" };
-            for (int i = 0; i < settings.Length; i += 2)
-                configurationManager.SetValue(Section, settings[i], settings[i + 1]);
-            configurationManager.SetCryptedValue(Section, "Password", "secret");
-            // Calls are stored only where a test waits for them: one still being stored when the
-            // test's call manager stops is cut off on Mono, and with it the connections to the
-            // stand-in.
-
-            sugarCrm = PhoneFixture.StartStandIn(string.Format("\"{0}\" 47300 \"{1}\"", Path.Combine(OutlookTests.BinFolder, "SugarCrm.exe"), Path.Combine(folder, "SugarCrm.xml")), output);
-            plugin = new SugarCrmPlugin();
-            try
-            {
-                OutlookTests.WaitForOutput(output, "Listening");
-                plugin.Start();
-            }
-            catch
-            {
-                Dispose();
-                throw;
-            }
-            callManager.ActivePlugin = plugin;
-            callManager.OnCallChanged += delegate(Call call) { lastCall = call; };
-            callManager.Start();
-        }
-
-        public void Dispose()
+                "FieldMappingFirstName", "first_name", "FieldMappingLastName", "last_name", "FieldMappingCompany", "account_name", "FieldMappingJobTitle", "title", "FieldMappingEMail", "email1", "FieldMappingAddress", "primary_address_street" },
+                "secret", () => new SugarCrmPlugin())
         {
-            listener.Dispose();
-            if (callManager.ActivePlugin != null)
-                callManager.Stop();
-            plugin.Stop();
-            if (!sugarCrm.HasExited)
-                sugarCrm.StandardInput.WriteLine("quit");
-            if (!sugarCrm.WaitForExit(10000))
-                sugarCrm.Kill();
         }
 
         /// <summary>
@@ -174,8 +128,7 @@ namespace SOLLAVEX.CRM.Tests
         [Fact]
         public void ClickToDialRequestIsDialedByThePhone()
         {
-            plugin.OnOutboundCallRequest += callManager.OnOutboundCallRequest;
-            try
+            withClickToDial(() =>
             {
                 OutboundCallListenerTests.browse("GET /?type=lead&id=" + Grace + "&phone_type=phone_work HTTP/1.1\r\n\r\n");
                 CallHandlingTests.WaitFor(() => lastCall != null);
@@ -183,11 +136,7 @@ namespace SOLLAVEX.CRM.Tests
                 Assert.Equal(CallTypes.Outbound, lastCall.CallType);
                 phone.Type("hangup");
                 CallHandlingTests.WaitFor(() => lastCall.Ended);
-            }
-            finally
-            {
-                plugin.OnOutboundCallRequest -= callManager.OnOutboundCallRequest;
-            }
+            });
         }
 
         /// <summary>
@@ -198,21 +147,16 @@ namespace SOLLAVEX.CRM.Tests
         [Fact]
         public void MalformedClickToDialRequestsAreReported()
         {
-            plugin.OnOutboundCallRequest += callManager.OnOutboundCallRequest;
             string injected = Uri.EscapeDataString("x' OR contacts.id like '%");
-            try
+            withClickToDial(() =>
             {
                 string[] requests = { "GET /favicon.ico HTTP/1.1", "GET /?type=lead&id=" + Grace + " HTTP/1.1", "GET /?type=task&id=" + Grace + "&phone_type=phone_work HTTP/1.1",
                     "GET /?type=lead&id=" + Grace + "&phone_type=phone_home HTTP/1.1", "GET /?type=contact&id=" + injected + "&phone_type=phone_work HTTP/1.1",
                     "GET /?type=account&id=" + injected.Replace("contacts", "accounts") + "&phone_type=phone_office HTTP/1.1" };
                 string[] errors = { null, "InvalidRequestFormat", "InvalidEntityType", "DestinationIsEmpty", "ContactNotFound", "ContactNotFound" };
-                SalesforceTests.BrowseAndCloseErrors("SugarCRM.log", requests, requests.Select((request, i) => errors[i] == null ? null : string.Format(LocalizedResourceManager.GetString("SugarCRM Plugin", "SugarCrmPlugin.Error." + errors[i]), request.Split('=', '&')[1])).ToArray());
+                browseAndCloseErrors("SugarCRM.log", requests, requests.Select((request, i) => errors[i] == null ? null : string.Format(LocalizedResourceManager.GetString("SugarCRM Plugin", "SugarCrmPlugin.Error." + errors[i]), request.Split('=', '&')[1])).ToArray());
                 Assert.Null(lastCall);
-            }
-            finally
-            {
-                plugin.OnOutboundCallRequest -= callManager.OnOutboundCallRequest;
-            }
+            });
         }
 
         /// <summary>
@@ -246,13 +190,6 @@ namespace SOLLAVEX.CRM.Tests
         private void configure(Action<Control> change)
         {
             ActTests.Configure(plugin, change);
-        }
-
-        private XmlNode find(string xpath)
-        {
-            XmlDocument document = new XmlDocument();
-            document.Load(Path.Combine(folder, "SugarCrm.xml"));
-            return document.SelectSingleNode(xpath);
         }
     }
 }
