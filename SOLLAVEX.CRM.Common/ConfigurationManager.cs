@@ -88,12 +88,14 @@ namespace SOLLAVEX.CRM
                 return defaultValue;
             if (value.Length == 0)
                 return value;
-            return Encoding.UTF8.GetString(ProtectedData.Unprotect(Convert.FromBase64String(value), entropy, DataProtectionScope.CurrentUser));
+            lock (lockObj)
+                return Encoding.UTF8.GetString(ProtectedData.Unprotect(Convert.FromBase64String(value), entropy, DataProtectionScope.CurrentUser));
         }
 
         public void SetCryptedValue(string section, string key, string value)
         {
-            SetValue(section, key, Convert.ToBase64String(ProtectedData.Protect(Encoding.UTF8.GetBytes(value), entropy, DataProtectionScope.CurrentUser)));
+            lock (lockObj)
+                SetValue(section, key, Convert.ToBase64String(ProtectedData.Protect(Encoding.UTF8.GetBytes(value), entropy, DataProtectionScope.CurrentUser)));
         }
 
         /// <summary>
