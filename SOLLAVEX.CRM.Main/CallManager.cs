@@ -113,17 +113,24 @@ namespace SOLLAVEX.CRM
                 toOutlook = fromOutlook;
             }
             if (call.Plugin != null)
-            {
-                try
-                {
-                    call.Contact = call.Plugin.GetContactInformation(contactNumber);
-                }
-                catch (Exception exception)
-                {
-                    call.Error = ErrorHelper.GetErrorDescription(exception);
-                }
-            }
+                LookUp(call);
             notifyCallChanged(call);
+        }
+
+        /// <summary>
+        /// The call holds what its plug-in finds for its number now, or the error of the lookup.
+        /// </summary>
+        public static void LookUp(Call call)
+        {
+            try
+            {
+                call.Contact = call.Plugin.GetContactInformation(call.Number);
+                call.Error = null;
+            }
+            catch (Exception exception)
+            {
+                call.Error = ErrorHelper.GetErrorDescription(exception);
+            }
         }
 
         private void onCallConnected(CallTypes callType, string callId, bool fromOutlook)

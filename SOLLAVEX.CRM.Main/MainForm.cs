@@ -17,6 +17,7 @@ namespace SOLLAVEX.CRM
         private IPlugin[] plugins;
         private IPlugin activePlugin;
         private Call shownCall;
+        private Contact shownContact;
 
         private ListView pluginListView = new ListView();
         private Panel settingsPanel = new Panel();
@@ -35,7 +36,7 @@ namespace SOLLAVEX.CRM
         {
             this.plugins = plugins;
             Text = getString("MainForm.Text");
-            Size = new Size(640, 720);
+            Size = new Size(640, 760);
 
             pluginListView.Dock = DockStyle.Left;
             pluginListView.Width = 170;
@@ -73,20 +74,24 @@ namespace SOLLAVEX.CRM
             GroupBox callGroupBox = new GroupBox();
             callGroupBox.Text = getString("MainForm.callGroupBox.Text");
             callGroupBox.Dock = DockStyle.Bottom;
-            callGroupBox.Height = 300;
+            callGroupBox.Height = 340;
             TableLayoutPanel callTable = new TableLayoutPanel();
             callTable.Dock = DockStyle.Fill;
             callTable.ColumnCount = 2;
             callTable.ColumnStyles.Add(new ColumnStyle(SizeType.Absolute, 110));
             callTable.ColumnStyles.Add(new ColumnStyle(SizeType.Percent, 100));
             addRow(callTable, "MainForm.lblNumber.Text", lblNumber);
+            lblCallState.Name = "lblCallState";
             addRow(callTable, "MainForm.lblCallState.Text", lblCallState);
             string[] contactFields = { "FirstName", "LastName", "Company", "JobTitle", "Email", "Address" };
             for (int i = 0; i < contactTextBoxes.Length; i++)
             {
                 contactTextBoxes[i] = new TextBox();
+                contactTextBoxes[i].Name = "txt" + contactFields[i];
                 addRow(callTable, "MainForm.lbl" + contactFields[i] + ".Text", contactTextBoxes[i]);
             }
+            contactTextBoxes[5].Multiline = true;
+            contactTextBoxes[5].Height = 60;
             lblCallError.ForeColor = Color.DarkRed;
             callTable.Controls.Add(lblCallError);
             callTable.SetColumnSpan(lblCallError, 2);
@@ -94,9 +99,11 @@ namespace SOLLAVEX.CRM
             FlowLayoutPanel callButtons = new FlowLayoutPanel();
             callButtons.Dock = DockStyle.Bottom;
             callButtons.AutoSize = true;
+            showRecordButton.Name = "showRecordButton";
             showRecordButton.Text = getString("MainForm.showRecordButton.Text");
             showRecordButton.AutoSize = true;
             showRecordButton.Click += new EventHandler(showRecordButton_Click);
+            createRecordButton.Name = "createRecordButton";
             createRecordButton.Text = getString("MainForm.createRecordButton.Text");
             createRecordButton.AutoSize = true;
             createRecordButton.Click += new EventHandler(createRecordButton_Click);
@@ -233,13 +240,21 @@ namespace SOLLAVEX.CRM
                 BeginInvoke(new CallManager.CallChangedHandler(showCall), call);
         }
 
+        /// <summary>
+        /// The contact's fields are filled again only for another call or contact than the one
+        /// shown, so what the user typed stays while the call is answered and ends.
+        /// </summary>
         private void showCall(Call call)
         {
-            shownCall = call;
             Contact contact = call == null ? null : call.Contact;
-            string[] contactValues = contact == null ? new string[6] : new string[] { contact.FirstName, contact.LastName, contact.Company, contact.JobTitle, contact.Email, contact.Address };
-            for (int i = 0; i < contactTextBoxes.Length; i++)
-                contactTextBoxes[i].Text = contactValues[i];
+            if (call != shownCall || contact != shownContact)
+            {
+                string[] contactValues = contact == null ? new string[6] : new string[] { contact.FirstName, contact.LastName, contact.Company, contact.JobTitle, contact.Email, contact.Address };
+                for (int i = 0; i < contactTextBoxes.Length; i++)
+                    contactTextBoxes[i].Text = contactValues[i];
+            }
+            shownCall = call;
+            shownContact = contact;
             lblNumber.Text = call == null ? string.Empty : call.Number;
             lblCallState.Text = call == null ? string.Empty : getString("MainForm.CallType." + (call.CallType == CallTypes.Inbound ? "Inbound" : "Outbound")) + ", " +
                 getString("MainForm.CallState." + (call.Ended ? "Ended" : call.Answered ? "Answered" : "Ringing"));
@@ -262,7 +277,7 @@ namespace SOLLAVEX.CRM
 
         /// <summary>
         /// Creates the record from the edited fields and the call's number, with the phone type of
-        /// the contact found, or Other.
+        /// the contact found, or Other; then the call holds the record that its number finds.
         /// </summary>
         private void createRecordButton_Click(object sender, EventArgs e)
         {
@@ -271,6 +286,8 @@ namespace SOLLAVEX.CRM
             {
                 shownCall.Plugin.CreateContactRecord(new Contact(found == null ? string.Empty : found.Id, contactTextBoxes[0].Text, contactTextBoxes[1].Text, contactTextBoxes[2].Text,
                     contactTextBoxes[3].Text, contactTextBoxes[4].Text, contactTextBoxes[5].Text, new Phone(shownCall.Number, found == null ? PhoneTypes.Other : found.Phone.Type), string.Empty));
+                CallManager.LookUp(shownCall);
+                showCall(shownCall);
             }
             catch (Exception exception)
             {

@@ -4,6 +4,7 @@ using System.Diagnostics;
 using System.Drawing;
 using System.IO;
 using System.Threading;
+using System.Windows.Forms;
 using Xunit;
 
 namespace SOLLAVEX.CRM.Tests
@@ -168,6 +169,39 @@ namespace SOLLAVEX.CRM.Tests
             Assert.Equal("False", configurationManager.GetValue("BRIVOLIA CRM Integration", "IsInitialized", "True"));
         }
 
+        /// <summary>
+        /// In the main window: the names typed for an unknown caller stay when the call is
+        /// answered, and the record created from them is the call's contact, shown and stored.
+        /// </summary>
+        [Fact]
+        public void CreatedRecordFromTypedDetailsBecomesTheCallsContact()
+        {
+            plugin.HasToStoreCallInformation = true;
+            MainForm mainForm = new MainForm(new IPlugin[] { plugin });
+            mainForm.Show();
+            try
+            {
+                TextBox firstName = (TextBox)mainForm.Controls.Find("txtFirstName", true)[0];
+                Button createRecordButton = (Button)mainForm.Controls.Find("createRecordButton", true)[0];
+                fixture.Type("ring 0899777001");
+                waitShown(() => createRecordButton.Enabled);
+                firstName.Text = "Grace";
+                fixture.Type("answer");
+                waitShown(() => mainForm.Controls.Find("lblCallState", true)[0].Text.EndsWith("answered"));
+                Assert.Equal("Grace", firstName.Text);
+
+                createRecordButton.PerformClick();
+                Assert.True(mainForm.Controls.Find("showRecordButton", true)[0].Enabled);
+                fixture.Type("hangup");
+                WaitFor(() => plugin.Stored != null);
+                Assert.Equal("Grace", plugin.Stored.Contact.FirstName);
+            }
+            finally
+            {
+                mainForm.Close();
+            }
+        }
+
         [Fact]
         public void NotificationWhileTheMainProgramIsNotRunningIsLogged()
         {
@@ -185,12 +219,22 @@ namespace SOLLAVEX.CRM.Tests
         }
 
         /// <summary>
-        /// A CRM plug-in that knows one contact and keeps the last call it was asked to store.
+        /// Waits while the window shows what the call manager hands it on its thread.
+        /// </summary>
+        private static void waitShown(Func<bool> condition)
+        {
+            WaitFor(() => { Application.DoEvents(); return condition(); });
+        }
+
+        /// <summary>
+        /// A CRM plug-in that knows one contact and the one it was asked to create, and keeps the
+        /// last call it was asked to store.
         /// </summary>
         private class RecordingPlugin : IPlugin
         {
             public event OutboundCallRequestHandler OnOutboundCallRequest;
             public volatile CallInformation Stored;
+            private volatile Contact created;
 
             public bool HasToStoreCallInformation { get; set; }
 
@@ -201,6 +245,8 @@ namespace SOLLAVEX.CRM.Tests
 
             public Contact GetContactInformation(string contactNumber)
             {
+                if (created != null && created.Phone.Number == contactNumber)
+                    return created;
                 return contactNumber == "0612345678" ? new Contact("7", "Ada", "Lovelace", "", "", "", "", new Phone(contactNumber, PhoneTypes.Mobile), "") : null;
             }
 
@@ -213,10 +259,10 @@ namespace SOLLAVEX.CRM.Tests
             public void Stop() { }
             public void ReloadConfiguration() { }
             public string GetName() { return "Recording"; }
-            public Icon GetIcon() { return null; }
-            public PluginConfigurationControl GetConfigurationControl() { return null; }
+            public Icon GetIcon() { return SystemIcons.Application; }
+            public PluginConfigurationControl GetConfigurationControl() { return new PluginConfigurationControl(); }
             public void ShowContactRecord(Contact contact) { }
-            public void CreateContactRecord(Contact contact) { }
+            public void CreateContactRecord(Contact contact) { created = contact; }
             public void VerifyPluginState() { }
             public string GetAdditionalWorkingStatusInformation() { return string.Empty; }
         }
