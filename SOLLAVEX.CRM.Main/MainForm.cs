@@ -277,17 +277,23 @@ namespace SOLLAVEX.CRM
 
         /// <summary>
         /// Creates the record from the edited fields and the call's number, with the phone type of
-        /// the contact found, or Other; then the call holds the record that its number finds.
+        /// the contact found, or Other; then the call holds the record that its number finds. That
+        /// lookup runs on a pool thread, since a plug-in may wait there for replies that it posts to
+        /// its thread's message loop, and its result is shown as every change of a call is.
         /// </summary>
         private void createRecordButton_Click(object sender, EventArgs e)
         {
-            Contact found = shownCall.Contact;
+            Call call = shownCall;
+            Contact found = call.Contact;
             try
             {
-                shownCall.Plugin.CreateContactRecord(new Contact(found == null ? string.Empty : found.Id, contactTextBoxes[0].Text, contactTextBoxes[1].Text, contactTextBoxes[2].Text,
-                    contactTextBoxes[3].Text, contactTextBoxes[4].Text, contactTextBoxes[5].Text, new Phone(shownCall.Number, found == null ? PhoneTypes.Other : found.Phone.Type), string.Empty));
-                CallManager.LookUp(shownCall);
-                showCall(shownCall);
+                call.Plugin.CreateContactRecord(new Contact(found == null ? string.Empty : found.Id, contactTextBoxes[0].Text, contactTextBoxes[1].Text, contactTextBoxes[2].Text,
+                    contactTextBoxes[3].Text, contactTextBoxes[4].Text, contactTextBoxes[5].Text, new Phone(call.Number, found == null ? PhoneTypes.Other : found.Phone.Type), string.Empty));
+                System.Threading.ThreadPool.QueueUserWorkItem(delegate
+                {
+                    CallManager.LookUp(call);
+                    callManager_OnCallChanged(call);
+                });
             }
             catch (Exception exception)
             {

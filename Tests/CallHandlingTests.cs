@@ -191,7 +191,7 @@ namespace SOLLAVEX.CRM.Tests
                 Assert.Equal("Grace", firstName.Text);
 
                 createRecordButton.PerformClick();
-                Assert.True(mainForm.Controls.Find("showRecordButton", true)[0].Enabled);
+                waitShown(() => mainForm.Controls.Find("showRecordButton", true)[0].Enabled);
                 fixture.Type("hangup");
                 WaitFor(() => plugin.Stored != null);
                 Assert.Equal("Grace", plugin.Stored.Contact.FirstName);
@@ -243,11 +243,25 @@ namespace SOLLAVEX.CRM.Tests
                 OnOutboundCallRequest(this, contact);
             }
 
+            /// <summary>
+            /// Like Salesforce's lookup, answers through a reply posted to the calling thread's
+            /// SynchronizationContext, and fails when the reply does not come within two seconds.
+            /// </summary>
             public Contact GetContactInformation(string contactNumber)
             {
-                if (created != null && created.Phone.Number == contactNumber)
-                    return created;
-                return contactNumber == "0612345678" ? new Contact("7", "Ada", "Lovelace", "", "", "", "", new Phone(contactNumber, PhoneTypes.Mobile), "") : null;
+                Contact found = null;
+                ManualResetEvent replied = new ManualResetEvent(false);
+                (SynchronizationContext.Current ?? new SynchronizationContext()).Post(delegate
+                {
+                    if (created != null && created.Phone.Number == contactNumber)
+                        found = created;
+                    else if (contactNumber == "0612345678")
+                        found = new Contact("7", "Ada", "Lovelace", "", "", "", "", new Phone(contactNumber, PhoneTypes.Mobile), "");
+                    replied.Set();
+                }, null);
+                if (!replied.WaitOne(2000))
+                    throw new TimeoutException("No reply to the lookup of " + contactNumber);
+                return found;
             }
 
             public void StoreCallInformation(CallInformation callInformation)
