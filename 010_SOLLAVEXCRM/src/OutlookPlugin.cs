@@ -29,7 +29,7 @@ namespace SOLLAVEX.CRM {
                 try {
                     if (this.channel == null) {
                         BinaryServerFormatterSinkProvider providerSink = new BinaryServerFormatterSinkProvider();
-                        providerSink.TypeFilterLevel = TypeFilterLevel.Full;
+                        providerSink.TypeFilterLevel = TypeFilterLevel.Low;
                         Hashtable properties = new Hashtable();
                         properties.Add("port", 0);
                         properties.Add("name", string.Empty);
@@ -205,16 +205,18 @@ namespace SOLLAVEX.CRM {
 
         private void registerOutlookAddin() {
             LogHelper.Log(Environment.SpecialFolder.ApplicationData, "Outlook Add-in.log", "Creating Outlook add-in registry entries...");
-            RegistryKey currentUserSoftwareKey = Registry.CurrentUser.CreateSubKey("Software", RegistryKeyPermissionCheck.ReadWriteSubTree);
-            RegistryKey microsoftSubKey = currentUserSoftwareKey.CreateSubKey("Microsoft");
-            RegistryKey officeSubKey = microsoftSubKey.CreateSubKey("Office");
-            RegistryKey outlookSubKey = officeSubKey.CreateSubKey("Outlook");
-            RegistryKey addinsSubKey = outlookSubKey.CreateSubKey("Addins");
-            RegistryKey thisAddinSubKey = addinsSubKey.CreateSubKey("SOLLAVEX.Microsoft Outlook Addin");
-            thisAddinSubKey.SetValue("Description", "Allows looking for contact information in Contact folders, and launch calls to contacts using BRIVOLIA with a simple click", RegistryValueKind.String);
-            thisAddinSubKey.SetValue("FriendlyName", "BRIVOLIA Outlook Add-in", RegistryValueKind.String);
-            thisAddinSubKey.SetValue("LoadBehavior", 3, RegistryValueKind.DWord); // 0x00000003 (3) = The add-in is set to connect to Microsoft Outlook at startup. See: http://msdn.microsoft.com/en-us/library/bb386106%28VS.80%29.aspx
-            thisAddinSubKey.SetValue("Manifest", Path.Combine(Registry.LocalMachine.OpenSubKey("Software\\BRIVOLIA\\CRM").GetValue("InstallPath").ToString(), "Plugins", @"BRIVOLIA Outlook Addin.vsto") + "|vstolocal", RegistryValueKind.String);
+            using (RegistryKey currentUserSoftwareKey = Registry.CurrentUser.CreateSubKey("Software", RegistryKeyPermissionCheck.ReadWriteSubTree))
+            using (RegistryKey microsoftSubKey = currentUserSoftwareKey.CreateSubKey("Microsoft"))
+            using (RegistryKey officeSubKey = microsoftSubKey.CreateSubKey("Office"))
+            using (RegistryKey outlookSubKey = officeSubKey.CreateSubKey("Outlook"))
+            using (RegistryKey addinsSubKey = outlookSubKey.CreateSubKey("Addins"))
+            using (RegistryKey thisAddinSubKey = addinsSubKey.CreateSubKey("SOLLAVEX.Microsoft Outlook Addin"))
+            using (RegistryKey installKey = Registry.LocalMachine.OpenSubKey("Software\\BRIVOLIA\\CRM")) {
+                thisAddinSubKey.SetValue("Description", "Allows looking for contact information in Contact folders, and launch calls to contacts using BRIVOLIA with a simple click", RegistryValueKind.String);
+                thisAddinSubKey.SetValue("FriendlyName", "BRIVOLIA Outlook Add-in", RegistryValueKind.String);
+                thisAddinSubKey.SetValue("LoadBehavior", 3, RegistryValueKind.DWord); // 0x00000003 (3) = The add-in is set to connect to Microsoft Outlook at startup. See: http://msdn.microsoft.com/en-us/library/bb386106%28VS.80%29.aspx
+                thisAddinSubKey.SetValue("Manifest", Path.Combine(installKey.GetValue("InstallPath").ToString(), "Plugins", @"BRIVOLIA Outlook Addin.vsto") + "|vstolocal", RegistryValueKind.String);
+            }
             LogHelper.Log(Environment.SpecialFolder.ApplicationData, "Outlook Add-in.log", "Outlook add-in registry entries successfully created.");
         }
 
