@@ -5,6 +5,7 @@ using System.Runtime.Remoting.Channels;
 using System.Runtime.Remoting.Channels.Tcp;
 
 using System.Threading;
+using System.Threading.Tasks;
 using System.Runtime.Serialization.Formatters;
 
 using MyPhonePlugins;
@@ -39,6 +40,7 @@ namespace SOLLAVEX.CRM
         private IMyPhoneCallHandler callHandler;
         private IExtensionInfo extensionInfo;
         private string lastOutboundRealTimeCallId = string.Empty;
+        private Task lastCallStatusChange = Task.FromResult(0);
         #endregion
 
         private CallNotifierOutlook(IMyPhoneCallHandler callHandler)
@@ -50,7 +52,7 @@ namespace SOLLAVEX.CRM
             configurationManager = new ConfigurationManager("BRIVOLIA CRM Integration.ini");
             CallNotificationManager.OnMakeCallRequest += new CallNotificationManager.MakeCallRequestHandler(onMakeCallRequest);
             BinaryServerFormatterSinkProvider serverSinkProvider = new BinaryServerFormatterSinkProvider();
-            serverSinkProvider.TypeFilterLevel = TypeFilterLevel.Full;
+            serverSinkProvider.TypeFilterLevel = TypeFilterLevel.Low;
             Hashtable channelProperties = new Hashtable();
             channelProperties.Add("port", 0);
             channelProperties.Add("name", string.Empty);
@@ -167,7 +169,9 @@ namespace SOLLAVEX.CRM
 
         private void callHandler_OnCallStatusChanged(object sender, CallStatus callInfo)
         {
-            ThreadPool.QueueUserWorkItem(new WaitCallback(onCallStatusChangedHandler), callInfo);
+            // One after the other, so that a call's Connected sees the id that its Ringing stored.
+            lock (lockObj)
+                lastCallStatusChange = lastCallStatusChange.ContinueWith(previous => onCallStatusChangedHandler(callInfo));
         }
     }
 }
