@@ -120,6 +120,31 @@ namespace SOLLAVEX.CRM.Tests
         }
 
         [Fact]
+        public void SecondFolderDialogCancelsTheFirst()
+        {
+            configure(control => ((CheckBox)control.Controls.Find("chkShowFolderSelectionDialog", true)[0]).Checked = true);
+            try
+            {
+                Thread first = new Thread(() => plugin.CreateContactRecord(new Contact("", "", "Noether", "", "", "", "", new Phone("0612000033", PhoneTypes.Other), "")));
+                first.Start();
+                CallHandlingTests.WaitFor(() => { Type("forms"); return WaitForOutput(output, "Done forms").Contains("Contact '0612000033' was not found"); });
+                Thread second = new Thread(() => plugin.CreateContactRecord(new Contact("", "", "Meitner", "", "", "", "", new Phone("0612000044", PhoneTypes.Other), "")));
+                second.Start();
+                Assert.True(first.Join(10000));
+                CallHandlingTests.WaitFor(() => { Type("forms"); string forms = WaitForOutput(output, "Done forms"); return forms.Contains("Contact '0612000044' was not found") && !forms.Contains("0612000033"); });
+                Type(@"choose \\Personal Folders\Suppliers");
+                Type("press OK");
+                Assert.True(second.Join(10000));
+            }
+            finally
+            {
+                configure(control => ((CheckBox)control.Controls.Find("chkShowFolderSelectionDialog", true)[0]).Checked = false);
+            }
+            Assert.Null(find("//ContactItem[@LastName='Noether']"));
+            Assert.NotNull(find("//Folder[@Name='Suppliers']/ContactItem[@LastName='Meitner']"));
+        }
+
+        [Fact]
         public void EndedCallsAreStoredAsJournalEntries()
         {
             plugin.HasToStoreCallInformation = true;

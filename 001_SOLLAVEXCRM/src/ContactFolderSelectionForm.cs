@@ -76,14 +76,18 @@ namespace SOLLAVEX.CRM
             loadLabelsFromResources();
             loadInitialValues();
 
-            // Building a new dialog cancels and closes any earlier one. The lock keeps the swap of
-            // prevInstance consistent across threads.
+            // Building a new dialog cancels and closes any earlier one, on the thread that shows it.
+            // The lock keeps the swap of prevInstance consistent across threads.
             lock (lockObj)
             {
-                if (prevInstance != null)
+                if (prevInstance != null && prevInstance.IsHandleCreated)
                 {
-                    prevInstance.DialogResult = DialogResult.Cancel;
-                    prevInstance.Close();
+                    ContactFolderSelectionForm earlierInstance = prevInstance;
+                    earlierInstance.BeginInvoke(new MethodInvoker(delegate
+                    {
+                        earlierInstance.DialogResult = DialogResult.Cancel;
+                        earlierInstance.Close();
+                    }));
                 }
 
                 prevInstance = this;
