@@ -31,11 +31,11 @@ namespace SOLLAVEX.CRM
         }
 
         /// <summary>
-        /// Compares the stored number, with its punctuation already stripped, against the called
-        /// number. If the stored number has at most maxCompareLength characters it must be equal.
-        /// Otherwise it must end with the last maxCompareLength characters of the called number.
-        /// For example, with the default of 7, stored "49301234567" matches called "0301234567"
-        /// because both end in "1234567".
+        /// Compares the called number against the stored number, with its punctuation already
+        /// stripped. If the called number has at most maxCompareLength characters it must be equal,
+        /// as in the other CRM plug-ins. Otherwise it must end with the last maxCompareLength
+        /// characters of the stored number. For example, with the default of 7, stored
+        /// "49301234567" matches called "0301234567" because both end in "1234567".
         /// </summary>
         private bool telephoneMatches(string contactNumber, string telephone)
         {
@@ -49,8 +49,8 @@ namespace SOLLAVEX.CRM
 
             if (!string.IsNullOrEmpty(telephone))
             {
-                // contactNumber here is the digits stripped from the stored contact field, and
-                // telephone is the number being looked up.
+                // contactNumber here is the number being looked up, and telephone is the digits
+                // stripped from the stored contact field.
                 if (contactNumber.Length <= maxCompareLength)
                     return contactNumber == telephone;
                 return contactNumber.EndsWith((telephone.Length > maxCompareLength) ? telephone.Substring(telephone.Length - maxCompareLength) : telephone);
