@@ -146,6 +146,9 @@ namespace SOLLAVEX.CRM.Tests
             });
             Assert.Equal("Grace", plugin.GetContactInformation("+49301234567").FirstName);
             Assert.Equal("5", configurationManager.GetValue(Section, "ConnectionTimeout", ""));
+            // As when a call that rang before the main window switched plug-ins is looked up again.
+            plugin.Stop();
+            Assert.Equal("Grace", plugin.GetContactInformation("+49301234567").FirstName);
         }
 
         [Fact]

@@ -205,30 +205,32 @@ namespace SOLLAVEX.CRM
             {
                 // Any failure, such as no photo or an undecodable image, yields an empty string
                 // rather than failing the lookup.
-                System.IO.Stream s = cr.Service.Query(contact.PhotoUri);
-
-                if (s == null)
+                using (System.IO.Stream s = cr.Service.Query(contact.PhotoUri))
                 {
-                    return "";
+                    if (s == null)
+                    {
+                        return "";
+                    }
+
+                    using (System.Drawing.Image i = System.Drawing.Image.FromStream(s))
+                    {
+                        MemoryStream ms = new MemoryStream();
+
+                        // The image is re-encoded as JPEG whatever its source format, then returned as
+                        // Base64.
+                        i.Save(ms, System.Drawing.Imaging.ImageFormat.Jpeg);
+
+                        ms.Seek(0, System.IO.SeekOrigin.Begin);
+
+                        byte[] bb = new byte[ms.Length];
+
+                        ms.Read(bb, 0, bb.Length);
+
+                        ms.Close();
+
+                        return Convert.ToBase64String(bb);
+                    }
                 }
-
-                System.Drawing.Image i = System.Drawing.Image.FromStream(s);
-
-                MemoryStream ms = new MemoryStream();
-
-                // The image is re-encoded as JPEG whatever its source format, then returned as
-                // Base64.
-                i.Save(ms, System.Drawing.Imaging.ImageFormat.Jpeg);
-
-                ms.Seek(0, System.IO.SeekOrigin.Begin);
-
-                byte[] bb = new byte[ms.Length];
-
-                ms.Read(bb, 0, bb.Length);
-
-                ms.Close();
-
-                return Convert.ToBase64String(bb);
             }
             catch (Exception)
             {

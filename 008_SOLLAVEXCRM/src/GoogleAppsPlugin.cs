@@ -67,6 +67,7 @@ namespace SOLLAVEX.CRM
 
                 email = string.Empty;
                 password = string.Empty;
+                isStarted = false;
             }
         }
 
