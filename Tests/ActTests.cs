@@ -163,6 +163,32 @@ namespace SOLLAVEX.CRM.Tests
             Assert.Null(plugin.GetContactInformation("+49400000321"));
         }
 
+        /// <summary>
+        /// Hedy Lamarr's fax and Grace Hopper's business phone end in the same 7 digits: the record
+        /// that the caller holds is the one shown and given the history.
+        /// </summary>
+        [Fact]
+        public void RecordSharingTheNumberIsShownAndStoredByItsId()
+        {
+            Contact grace = new Contact("0a7c0000-0000-4000-8000-000000000004", "Grace", "Hopper", "Compilers Inc.", "", "", "", new Phone("+49407654321", PhoneTypes.Business), "");
+            plugin.ShowContactRecord(grace);
+            Assert.Contains("Show contact 0a7c0000-0000-4000-8000-000000000004: Grace Hopper", OutlookTests.WaitForOutput(output, "Show contact "));
+            plugin.StoreCallInformation(new CallInformation(grace, CallTypes.Inbound, CallStates.Connected, DateTime.Now.AddMinutes(-1), DateTime.Now));
+            Assert.NotNull(find("//Contact[@LASTNAME='Hopper']/History[@Type='PhoneCallIn']"));
+            Assert.Null(find("//Contact[@LASTNAME='Lamarr']/History"));
+        }
+
+        /// <summary>
+        /// A short number is compared with the stored number's digits, so its type is that of the
+        /// field that holds it.
+        /// </summary>
+        [Fact]
+        public void ShortNumberTakesTheTypeOfTheFieldWrittenWithPunctuation()
+        {
+            plugin.CreateContactRecord(new Contact("", "", "Reception", "", "", "", "", new Phone("5550123 (direct)", PhoneTypes.Mobile), ""));
+            Assert.Equal(PhoneTypes.Mobile, plugin.GetContactInformation("5550123").Phone.Type);
+        }
+
         [Fact]
         public void ShowRecordSaysActIsNotRunningOnceItQuits()
         {

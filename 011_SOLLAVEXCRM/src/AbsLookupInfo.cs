@@ -48,9 +48,9 @@ namespace SOLLAVEX.CRM
 
             if (exactMatch || isShortNumber)
             {
-                // Exact and short-number comparisons use the raw field text, not the stripped one,
-                // so formatting characters in the stored number prevent a match.
-                return (contactNumberComparablePart == telephone);
+                // Exact and short-number comparisons take the whole number, with the stored
+                // number's formatting characters stripped as in the suffix match.
+                return (stripNonDigits(contactNumberComparablePart) == strippedTelephone);
             }
             else
             {

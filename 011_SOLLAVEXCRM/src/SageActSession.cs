@@ -129,8 +129,8 @@ namespace SOLLAVEX.CRM
                 throw new ApplicationException(LocalizedResourceManager.GetString("SageAct Plugin", "SageActSession.Error.NotLoggedIn"));
             }
             ContactFinder contactFinder = new ContactFinder(actFramework);
-            // The record is found again by phone number, not by contact.Id, so a different record
-            // sharing the number suffix may be shown.
+            // The number tells a contact from a company; the record shown is the one whose Id the
+            // caller holds, or the one the number finds when it holds none.
             ExtendedContact extendedContact = contactFinder.GetContactInformation(contact.Phone.Number, false);
             if (extendedContact == null)
             {
@@ -149,13 +149,14 @@ namespace SOLLAVEX.CRM
                 SageActServiceProvider remotePlugin = Activator.GetObject(typeof(SageActServiceProvider),
                         string.Format("{0}/SageActServiceProvider", configurationManager.GetValue("SageAct Plug-in", "ChannelUri", ""))) as SageActServiceProvider;
 
+                string recordId = string.IsNullOrEmpty(contact.Id) ? extendedContact.Contact.Id : contact.Id;
                 if (extendedContact.ContactType == ContactTypes.Company)
                 {
-                    remotePlugin.ShowCompanyRecord(extendedContact.Contact.Id);
+                    remotePlugin.ShowCompanyRecord(recordId);
                 }
                 else
                 {
-                    remotePlugin.ShowContactRecord(extendedContact.Contact.Id);
+                    remotePlugin.ShowContactRecord(recordId);
                 }
             }
             catch (SocketException)
@@ -211,8 +212,8 @@ namespace SOLLAVEX.CRM
                 throw new ApplicationException(LocalizedResourceManager.GetString("SageAct Plugin", "SageActSession.Error.NotLoggedIn"));
             }
             ContactFinder contactFinder = new ContactFinder(actFramework);
-            // The history target is found by suffix match on the call's number, not by any ID the
-            // caller holds.
+            // The call's number tells a contact from a company; the history goes to the contact
+            // whose Id the call holds, or to the one the number finds when it holds none.
             ExtendedContact extendedContact = contactFinder.GetContactInformation(callInformation.Contact.Phone.Number, false);
             if (extendedContact == null)
             {
@@ -223,7 +224,7 @@ namespace SOLLAVEX.CRM
             {
                 // The record is fetched again by ID because CreateHistory needs the SDK contact
                 // object; an ID that is not a GUID throws here.
-                ContactList contactList = actFramework.Contacts.GetContactsByID(null, new Guid[] { new Guid(extendedContact.Contact.Id) });
+                ContactList contactList = actFramework.Contacts.GetContactsByID(null, new Guid[] { new Guid(string.IsNullOrEmpty(callInformation.Contact.Id) ? extendedContact.Contact.Id : callInformation.Contact.Id) });
                 if (contactList.Count == 0)
                 {
                     throw new ApplicationException(LocalizedResourceManager.GetString("SageAct Plugin", "SageActSession.Error.ContactNotFound"));
