@@ -169,6 +169,12 @@ namespace SOLLAVEX.CRM.Tests
         }
 
         [Fact]
+        public void StopAfterListenerDropEndsTheReconnects()
+        {
+            stopAfterListenerDropEndsTheReconnects("Salesforce.log");
+        }
+
+        [Fact]
         public void WrongPasswordGivesTheStartingError()
         {
             configurationManager.SetCryptedValue(Section, "Password", "wrong");

@@ -115,6 +115,21 @@ namespace SOLLAVEX.CRM.Tests
         }
 
         /// <summary>
+        /// The listener stops while the plug-in is connected to it, then the plug-in stops: the
+        /// attempt to reconnect that would come 10 seconds after the drop does not come.
+        /// </summary>
+        protected void stopAfterListenerDropEndsTheReconnects(string logName)
+        {
+            string log = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "BRIVOLIA CRM Integration", logName);
+            listener.Dispose();
+            System.Threading.Thread.Sleep(1000);
+            plugin.Stop();
+            int before = readLog(log).Length;
+            System.Threading.Thread.Sleep(11000);
+            Assert.DoesNotContain("re-connect", readLog(log).Substring(before));
+        }
+
+        /// <summary>
         /// The log's text, read while the plug-in may write it; an ordinary read would make the
         /// plug-in's write fail.
         /// </summary>

@@ -298,8 +298,9 @@ namespace SOLLAVEX.CRM
 							searchInAccounts(e.Result);
 						}
 					}
-					catch (Exception)
+					catch (Exception ex)
 					{
+						LogHelper.Log(Environment.SpecialFolder.ApplicationData, "Salesforce.log", "Error: " + ErrorHelper.GetErrorDescription(ex));
 						waitHandles[getIndex(queryType)].Set();
 					}
 				}
@@ -335,8 +336,9 @@ namespace SOLLAVEX.CRM
 							searchInAccounts(e.Result);
 						}
 					}
-					catch (Exception)
+					catch (Exception ex)
 					{
+						LogHelper.Log(Environment.SpecialFolder.ApplicationData, "Salesforce.log", "Error: " + ErrorHelper.GetErrorDescription(ex));
 						waitHandles[getIndex(queryType)].Set();
 					}
 				}
@@ -367,6 +369,13 @@ namespace SOLLAVEX.CRM
 		{
 			binding.queryCompleted -= new SOLLAVEX.CRM.enterprise.queryCompletedEventHandler(binding_queryCompleted);
 			binding.queryMoreCompleted -= new SOLLAVEX.CRM.enterprise.queryMoreCompletedEventHandler(binding_queryMoreCompleted);
+			foreach (AutoResetEvent waitHandle in waitHandles)
+			{
+				if (waitHandle != null)
+				{
+					waitHandle.Close();
+				}
+			}
 		}
 
 		public Contact GetContactInformation(string contactNumber, bool exactMatch)

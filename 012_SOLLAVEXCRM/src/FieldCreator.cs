@@ -83,9 +83,9 @@ namespace SOLLAVEX.CRM
                         }
                         else
                         {
-                            // The exception is caught below, so fields later in the same batch are
-                            // not examined once one of them fails.
-                            throw new ApplicationException(string.Format("Custom field creation failed - StatusCode = {0} - Message = {1}", asyncResult[index].statusCode, asyncResult[index].message));
+                            // Logged like any other failure below, and the fields later in the same
+                            // batch are still examined.
+                            LogHelper.Log(Environment.SpecialFolder.ApplicationData, "Salesforce.log", "Error creating Salesforce custom fields: " + string.Format("Custom field creation failed - StatusCode = {0} - Message = {1}", asyncResult[index].statusCode, asyncResult[index].message));
                         }
                     }
                 }

@@ -113,6 +113,12 @@ namespace SOLLAVEX.CRM
                     tcpClient = null;
                 }
 
+                if (this.reconnectTimer != null)
+                {
+                    this.reconnectTimer.Dispose();
+                    this.reconnectTimer = null;
+                }
+
                 if (this.session.IsActive)
                 {
                     this.session.Logout();
@@ -406,26 +412,30 @@ namespace SOLLAVEX.CRM
                                         try
                                         {
                                             Contact contact = null;
-                                            // The lookup order is lead id, then contact id, then
-                                            // account id, then the destination number alone. Only
-                                            // the first non-empty id is tried. A null result falls
-                                            // back to the number lookup.
-                                            if (!String.IsNullOrEmpty(leadId))
+                                            // Under lockObj, as every other use of the session.
+                                            lock (lockObj)
                                             {
-                                                contact = session.GetContactInformationByLeadId(destination, leadId);
-                                            }
-                                            else if (!String.IsNullOrEmpty(contactId))
-                                            {
-                                                contact = session.GetContactInformationByContactId(destination, contactId);
-                                            }
-                                            else if (!String.IsNullOrEmpty(accountId))
-                                            {
-                                                contact = session.GetContactInformationByAccountId(destination, accountId);
-                                            }
+                                                // The lookup order is lead id, then contact id, then
+                                                // account id, then the destination number alone. Only
+                                                // the first non-empty id is tried. A null result falls
+                                                // back to the number lookup.
+                                                if (!String.IsNullOrEmpty(leadId))
+                                                {
+                                                    contact = session.GetContactInformationByLeadId(destination, leadId);
+                                                }
+                                                else if (!String.IsNullOrEmpty(contactId))
+                                                {
+                                                    contact = session.GetContactInformationByContactId(destination, contactId);
+                                                }
+                                                else if (!String.IsNullOrEmpty(accountId))
+                                                {
+                                                    contact = session.GetContactInformationByAccountId(destination, accountId);
+                                                }
 
-                                            if (contact == null)
-                                            {
-                                                contact = session.GetContactInformation(destination, false);
+                                                if (contact == null)
+                                                {
+                                                    contact = session.GetContactInformation(destination, false);
+                                                }
                                             }
 
                                             LogHelper.Log(System.Environment.SpecialFolder.ApplicationData, "Salesforce.log", "Requesting outbound call to destination '" + destination + "' - Contact details " + ((contact == null) ? "not " : string.Empty) + "found in Salesforce");
@@ -476,28 +486,39 @@ namespace SOLLAVEX.CRM
         // handles the disconnection of the _tcpClient and tries to reconnect
         private void tcpClient_OnDisconnect()
         {
-            // The first reconnect attempt comes 10 seconds after the drop, and later attempts
-            // follow every 10 seconds until one succeeds.
-            this.reconnectTimer = new System.Threading.Timer(new TimerCallback(connectTimerCallback), null, 10000, 10000);
+            lock (lockObj)
+            {
+                // The first reconnect attempt comes 10 seconds after the drop, and later attempts
+                // follow every 10 seconds until one succeeds or Stop disposes the timer. A stopped
+                // plug-in does not reconnect.
+                if (this.isStarted && this.reconnectTimer == null)
+                    this.reconnectTimer = new System.Threading.Timer(new TimerCallback(connectTimerCallback), null, 10000, 10000);
+            }
         }
 
         private void connectTimerCallback(object state)
         {
-            try
+            lock (lockObj)
             {
-                LogHelper.Log(Environment.SpecialFolder.ApplicationData, "Salesforce.log", "BRIVOLIA Outbound Call Listener is disconnected, trying to re-connect.");
-                // The existing tcpClient instance is reconnected, so the handlers subscribed in
-                // Start stay attached.
-                tcpClient.Connect(new System.Net.IPEndPoint(System.Net.IPAddress.Loopback, Convert.ToInt32(serviceConfigurationManager.GetValue("BRIVOLIA Outbound Call Listener", "ClientsPort", "47281"))));
-                LogHelper.Log(Environment.SpecialFolder.ApplicationData, "Salesforce.log", "BRIVOLIA Outbound Call Listener successfully re-connected.");
-                // The timer is disposed only after a successful connect. A failed attempt is
-                // logged, and the timer keeps firing.
-                this.reconnectTimer.Dispose();
-                this.reconnectTimer = null;
-            }
-            catch (Exception ex)
-            {
-                LogHelper.Log(Environment.SpecialFolder.ApplicationData, "Salesforce.log", "BRIVOLIA Outbound Call Listener could not be re-connected: " + ErrorHelper.GetErrorDescription(ex));
+                // A tick that was already due when the timer was disposed does nothing.
+                if (this.reconnectTimer == null)
+                    return;
+                try
+                {
+                    LogHelper.Log(Environment.SpecialFolder.ApplicationData, "Salesforce.log", "BRIVOLIA Outbound Call Listener is disconnected, trying to re-connect.");
+                    // The existing tcpClient instance is reconnected, so the handlers subscribed in
+                    // Start stay attached.
+                    tcpClient.Connect(new System.Net.IPEndPoint(System.Net.IPAddress.Loopback, Convert.ToInt32(serviceConfigurationManager.GetValue("BRIVOLIA Outbound Call Listener", "ClientsPort", "47281"))));
+                    LogHelper.Log(Environment.SpecialFolder.ApplicationData, "Salesforce.log", "BRIVOLIA Outbound Call Listener successfully re-connected.");
+                    // The timer is disposed only after a successful connect. A failed attempt is
+                    // logged, and the timer keeps firing.
+                    this.reconnectTimer.Dispose();
+                    this.reconnectTimer = null;
+                }
+                catch (Exception ex)
+                {
+                    LogHelper.Log(Environment.SpecialFolder.ApplicationData, "Salesforce.log", "BRIVOLIA Outbound Call Listener could not be re-connected: " + ErrorHelper.GetErrorDescription(ex));
+                }
             }
         }
 
