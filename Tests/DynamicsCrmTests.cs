@@ -145,6 +145,12 @@ namespace SOLLAVEX.CRM.Tests
         /// Brivolia's with a ticket.
         /// </summary>
         [Fact]
+        public void StopAfterListenerDropEndsTheReconnects()
+        {
+            stopAfterListenerDropEndsTheReconnects("Microsoft Dynamics CRM.log");
+        }
+
+        [Fact]
         public void SavedSettingsAreUsedAtTheNextLogin()
         {
             ActTests.Configure(plugin, control => control.Controls.Find("txtOrganization", true)[0].Text = "Analytical");

@@ -179,6 +179,12 @@ namespace SOLLAVEX.CRM.Tests
         }
 
         [Fact]
+        public void StopAfterListenerDropEndsTheReconnects()
+        {
+            stopAfterListenerDropEndsTheReconnects("SugarCRM.log");
+        }
+
+        [Fact]
         public void WrongPasswordGivesTheStartingError()
         {
             configurationManager.SetCryptedValue(Section, "Password", "wrong");

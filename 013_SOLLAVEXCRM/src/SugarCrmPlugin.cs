@@ -151,30 +151,40 @@ namespace SOLLAVEX.CRM
 
         private void tcpClient_OnDisconnect()
         {
-            // The first retry comes 10 seconds after the disconnect, then every 10 seconds until a
-            // connect succeeds.
-            reconnectTimer = new System.Threading.Timer(connectTimerCallback, null, 10000, 10000);
+            lock (lockObj)
+            {
+                // The first retry comes 10 seconds after the disconnect, then every 10 seconds until
+                // a connect succeeds or Stop disposes the timer. A stopped plug-in does not retry.
+                if (isStarted && reconnectTimer == null)
+                    reconnectTimer = new System.Threading.Timer(connectTimerCallback, null, 10000, 10000);
+            }
         }
 
         private void connectTimerCallback(object state)
         {
-            try
+            lock (lockObj)
             {
-                LogHelper.Log(Environment.SpecialFolder.ApplicationData, "SugarCRM.log", "BRIVOLIA Outbound Call Listener is disconnected, trying to re-connect.");
+                // A tick that was already due when the timer was disposed does nothing.
+                if (reconnectTimer == null)
+                    return;
+                try
+                {
+                    LogHelper.Log(Environment.SpecialFolder.ApplicationData, "SugarCRM.log", "BRIVOLIA Outbound Call Listener is disconnected, trying to re-connect.");
 
-                // This reconnects the existing client instance on the loopback port from the
-                // listener's configuration, which defaults to 47281.
-                tcpClient.Connect(new IPEndPoint(IPAddress.Loopback, Convert.ToInt32(serviceConfigurationManager.GetValue("BRIVOLIA Outbound Call Listener", "ClientsPort", "47281"))));
+                    // This reconnects the existing client instance on the loopback port from the
+                    // listener's configuration, which defaults to 47281.
+                    tcpClient.Connect(new IPEndPoint(IPAddress.Loopback, Convert.ToInt32(serviceConfigurationManager.GetValue("BRIVOLIA Outbound Call Listener", "ClientsPort", "47281"))));
 
-                LogHelper.Log(Environment.SpecialFolder.ApplicationData, "SugarCRM.log", "BRIVOLIA Outbound Call Listener successfully re-connected.");
-                // The timer is disposed only after a successful connect. Failures leave it running
-                // for the next attempt.
-                reconnectTimer.Dispose();
-                reconnectTimer = null;
-            }
-            catch (Exception ex)
-            {
-                LogHelper.Log(Environment.SpecialFolder.ApplicationData, "SugarCRM.log", "BRIVOLIA Outbound Call Listener could not be re-connected: " + ErrorHelper.GetErrorDescription(ex));
+                    LogHelper.Log(Environment.SpecialFolder.ApplicationData, "SugarCRM.log", "BRIVOLIA Outbound Call Listener successfully re-connected.");
+                    // The timer is disposed only after a successful connect. Failures leave it running
+                    // for the next attempt.
+                    reconnectTimer.Dispose();
+                    reconnectTimer = null;
+                }
+                catch (Exception ex)
+                {
+                    LogHelper.Log(Environment.SpecialFolder.ApplicationData, "SugarCRM.log", "BRIVOLIA Outbound Call Listener could not be re-connected: " + ErrorHelper.GetErrorDescription(ex));
+                }
             }
         }
         #endregion
@@ -233,6 +243,12 @@ namespace SOLLAVEX.CRM
                     tcpClient.Dispose();
 
                     tcpClient = null;
+                }
+
+                if (reconnectTimer != null)
+                {
+                    reconnectTimer.Dispose();
+                    reconnectTimer = null;
                 }
 
                 if (session.IsActive)

@@ -954,7 +954,7 @@ namespace SOLLAVEX.CRM
             txtMaxCompareLength.Location = new System.Drawing.Point(6 + lblMaxCompareLength.Location.X + lblMaxCompareLength.Width, txtMaxCompareLength.Location.Y);
             txtMaxCompareLength.Size = new System.Drawing.Size(contactLookupTabPage.Width - txtMaxCompareLength.Location.X - 6, txtMaxCompareLength.Height);
             txtBrowser.Location = new System.Drawing.Point(6 + lblSelectBrowser.Location.X + lblSelectBrowser.Width, txtBrowser.Location.Y);
-            txtBrowser.Size = new System.Drawing.Size(contactLookupTabPage.Width - txtBrowser.Location.X - selectBrowserButton.Width - 6, txtBrowser.Height);
+            txtBrowser.Size = new System.Drawing.Size(contactLookupTabPage.Width - txtBrowser.Location.X - selectBrowserButton.Width - 12, txtBrowser.Height);
             maxLabelWidth = Math.Max(lblMapFirstName.Width, Math.Max(lblMapLastName.Width, Math.Max(lblMapCompany.Width, Math.Max(lblMapJobTitle.Width, Math.Max(lblMapEMail.Width, lblMapAddress.Width)))));
             comboMapFirstName.Location = new System.Drawing.Point(6 + lblMapFirstName.Location.X + maxLabelWidth, comboMapFirstName.Location.Y);
             comboMapFirstName.Size = new System.Drawing.Size(grpBoxFieldMapping.Width - comboMapFirstName.Location.X - txtMapCustomFirstName.Width - 12, comboMapFirstName.Height);
