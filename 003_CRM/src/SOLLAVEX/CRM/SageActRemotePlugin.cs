@@ -27,6 +27,7 @@ namespace SOLLAVEX.CRM {
                 }
 
                 LocalizedResourceManager.StartupPath = rk.GetValue("InstallPath") as string;
+                rk.Close();
 
                 // Expose SageActServiceProvider as remoting endpoint.
                 BinaryServerFormatterSinkProvider bf = new BinaryServerFormatterSinkProvider();
