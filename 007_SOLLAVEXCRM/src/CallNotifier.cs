@@ -48,6 +48,7 @@ namespace SOLLAVEX.CRM
         #endregion
 
         private string lastOutboundRealTimeCallId = string.Empty;
+        private System.Threading.Tasks.Task lastCallStatusChange = System.Threading.Tasks.Task.FromResult(0);
         /// <summary>
         /// Plugin constructor.
         /// </summary>
@@ -193,7 +194,9 @@ namespace SOLLAVEX.CRM
 
         private void callHandler_OnCallStatusChanged(object sender, MyPhonePlugins.CallStatus callInfo)
         {
-            System.Threading.ThreadPool.QueueUserWorkItem(new System.Threading.WaitCallback(onCallStatusChangedHandler), callInfo);
+            // One after the other, so that a call's Connected sees the id that its Ringing stored.
+            lock (lockObj)
+                lastCallStatusChange = lastCallStatusChange.ContinueWith(previous => onCallStatusChangedHandler(callInfo));
         }
     }
 }
