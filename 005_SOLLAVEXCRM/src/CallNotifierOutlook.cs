@@ -4,7 +4,6 @@ using System.Runtime.Remoting;
 using System.Runtime.Remoting.Channels;
 using System.Runtime.Remoting.Channels.Tcp;
 
-using System.Threading;
 using System.Threading.Tasks;
 using System.Runtime.Serialization.Formatters;
 
